@@ -1,0 +1,45 @@
+using UnityEngine;
+ 
+namespace Torvotor.Utils
+{
+    /**
+     * A component placing the object attached to it relatively to the screen edges with margins
+     */
+    public class RelativePosition : MonoBehaviour
+    {
+        public enum VerticalEdge
+        {
+            CENTER,
+            LEFT,
+            RIGHT,
+            NONE
+        }
+     
+        public enum HorizontalEdge
+        {
+            CENTER,
+            TOP,
+            BOTTOM,
+            NONE
+        }
+     
+ 
+        SpriteRenderer renderer { get { return GetComponent<SpriteRenderer>(); } }
+        public HorizontalEdge Horizontal;
+        public VerticalEdge Vertical;
+        public Vector2 Pivot= new Vector2(0.5f, 0.5f);
+        public float HorizontalMargin;
+        public float VerticalMargin;
+     
+        // Use this for initialization
+        void Start()
+        {
+            renderer.sprite = Sprite.Create(renderer.sprite.texture, renderer.sprite.rect, Pivot);
+            Vector3 toPosition = new Vector3(CameraDisplay2D.HalfWidth - VerticalMargin,
+                                                CameraDisplay2D.Height - HorizontalMargin, 10);
+            
+            transform.position = toPosition;
+        }
+ 
+    }
+}

@@ -1,0 +1,7 @@
+namespace MPSignals
+{
+	public class Response
+	{
+		public const string PLAY = "play";
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Torvotor.Midi;
+
+public class PianoPlayer : MonoBehaviour {
+	
+	public void PlayTest() {
+	}
+
+}
