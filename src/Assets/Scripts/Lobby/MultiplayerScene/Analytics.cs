@@ -5,7 +5,7 @@ public class Analytics {
 
 	public enum TypeOfEvent
 	{
-		CHANGE_SCENE, CLICK_ADVERT, MIDIPLAYER_CRASH, SONG
+		CHANGE_SCENE, CLICK_ADVERT, MIDIPLAYER_CRASH, SONG, LOADING
 	}
 
 	public static void SendEvent(TypeOfEvent type, Dictionary<string, object> eventData)
