@@ -25,6 +25,7 @@ namespace Host
         {
             this.print = print;
             Engine.Reset();
+            Statics.Reset();
             Engine.Output = Print;
             Engine.SceneBuilder = Scenes.Build;
             Text.TextChanged -= OnText;
