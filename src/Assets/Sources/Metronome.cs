@@ -140,7 +140,7 @@ public class Metronome : MonoBehaviour {
 
 		closeSide.localScale = new Vector3(MIN_SCALE, MIN_SCALE, 1);
 
-		if (GameController.GMode == GameController.GameMode.FREEPLAY && !settings.metronomeOnSettings) {			
+		if (GameController.GMode == GameController.GameMode.FreeStyle && !settings.metronomeOnSettings) {			
 			tempoSide.GetComponentInParent<Slider>().interactable = false;
 			tapButtonSide.GetComponentInParent<GUIButton>().State = GUIButtonState.DISABLED;
 

@@ -8,8 +8,6 @@ using Torvotor.Utils;
 using UnityEngine.UI;
 
 using Midi.Helpers;
-using StaMan;
-using Score.Events;
 
 public class TracksSceneGUIController : MonoBehaviour
 {

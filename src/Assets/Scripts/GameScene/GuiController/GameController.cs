@@ -7,7 +7,6 @@ using System.Collections;
 using Midi.Helpers;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Page;
 public class GameController : MonoBehaviour
 {
 

@@ -5,7 +5,7 @@ public class Analytics {
 
 	public enum TypeOfEvent
 	{
-		CHANGE_SCENE, CLICK_ADVERT, MIDIPLAYER_CRASH, SONG, LOADING
+		CHANGE_SCENE, CLICK_ADVERT, MIDIPLAYER_CRASH, SONG, LOADING, LessonCompleted
 	}
 
 	public static void SendEvent(TypeOfEvent type, Dictionary<string, object> eventData)

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using Midi;
 using Torvotor.Midi;
 using Torvotor.Games;
-using Torvotor.Multiplayer;
 
 
 public class GameSceneGUIController : MonoBehaviour

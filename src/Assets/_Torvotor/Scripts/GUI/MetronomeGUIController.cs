@@ -639,7 +639,7 @@ public class MetronomeGUIController : MonoBehaviour
 
 	void LoadSettings()
 	{
-		if((GameController.GMode == GameController.GameMode.Learning || GameController.GMode == GameController.GameMode.Career)
+		if((GameController.GMode == GameController.GameMode.Learn || GameController.GMode == GameController.GameMode.Career)
 			&& !ReferenceEquals(GameManager.Instance.ChoosenSong, null))
 		{	
 			metrumDown = GameManager.Instance.ChoosenSong.MidiFile.Denominator;

@@ -85,7 +85,7 @@ public class PianoKey : MonoBehaviour {
 
 	public string NoteNameString {
 		get {
-			if (GameManager.Instance.GameSettings.CurrentOctavesName == OctavesName.English) {
+			if (GameManager.Instance.GameSettings.CurrentOctavesName == Settings.OctavesNames.C_D) {
 				string s1 = ((NoteName) (noteMidiValue % 12)).ToString();
 				string s2 = (noteMidiValue / 12).ToString ();
 				return s1 + s2;
@@ -198,7 +198,7 @@ public class PianoKey : MonoBehaviour {
 	public void onBulletHit(Bullet bullet) {
 		KeyCollideEffect.SetActive(true);
 		isActiveted = true;
-		if (GameController.GMode == GameController.GameMode.Training) {
+		if (GameController.GMode == GameController.GameMode.Learn) {
 			player.PlaySound(1, NoteMidiValue);
 		}
 		renderer.color = blue;
@@ -237,7 +237,7 @@ public class PianoKey : MonoBehaviour {
 	}
 	
 	void pressEvent(object sender, System.EventArgs args) {
-		if (GameController.GMode != GameController.GameMode.Training || !IsActivated)  {
+		if (GameController.GMode != GameController.GameMode.Learn || !IsActivated)  {
 			player.PlaySound(1, NoteMidiValue);		
 		}
 		StopColor();
@@ -250,7 +250,7 @@ public class PianoKey : MonoBehaviour {
 				GController.RemovePoints ();
 				GameManager.Instance.GameState.Mistakes++;
 			}
-			if (GameController.GMode == GameController.GameMode.Career || GameController.GMode == GameController.GameMode.Training) {
+			if (GameController.GMode == GameController.GameMode.Career || GameController.GMode == GameController.GameMode.Learn) {
 				StartCoroutine (redColor ());
 			}
 			
@@ -258,7 +258,7 @@ public class PianoKey : MonoBehaviour {
 	}
 	
 	private void realaseEvent(object sender, System.EventArgs args) {
-		if (GameController.GMode != GameController.GameMode.Training) {
+		if (GameController.GMode != GameController.GameMode.Learn) {
 			StopColor ();
 		}
 		player.StopSound(1, NoteMidiValue);
