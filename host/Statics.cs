@@ -1,6 +1,7 @@
 // A fresh start of the game in this process: the scripts' static fields (singletons, events, saved choices)
 // go back to the values they had at the first start, as when the phone starts the game anew.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -18,10 +19,11 @@ namespace Host
                 foreach (Type type in assembly.GetTypes())
                 {
                     if (type.IsGenericTypeDefinition) continue;
-                    RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                    try { RuntimeHelpers.RunClassConstructor(type.TypeHandle); }
+                    catch (TypeInitializationException) { continue; }
                     foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!f.IsInitOnly && !f.IsLiteral) yield return f;
+                        if (!f.IsLiteral) yield return f;
                     }
                 }
             }
@@ -32,10 +34,30 @@ namespace Host
             if (snapshot == null)
             {
                 snapshot = new List<Tuple<FieldInfo, object>>();
-                foreach (FieldInfo f in Fields()) snapshot.Add(Tuple.Create(f, f.GetValue(null)));
+                foreach (FieldInfo f in Fields())
+                {
+                    object value = f.GetValue(null);
+                    if (value is IDictionary d) value = Tuple.Create(d, new Hashtable(d));
+                    else if (value is IList l && !(value is Array)) value = Tuple.Create(l, new ArrayList(l));
+                    else if (f.IsInitOnly) continue;
+                    snapshot.Add(Tuple.Create(f, value));
+                }
                 return;
             }
-            foreach (var s in snapshot) s.Item1.SetValue(null, s.Item2);
+            foreach (var s in snapshot)
+            {
+                if (s.Item2 is Tuple<IDictionary, Hashtable> d)
+                {
+                    d.Item1.Clear();
+                    foreach (DictionaryEntry e in d.Item2) d.Item1.Add(e.Key, e.Value);
+                }
+                else if (s.Item2 is Tuple<IList, ArrayList> l)
+                {
+                    l.Item1.Clear();
+                    foreach (object item in l.Item2) l.Item1.Add(item);
+                }
+                else s.Item1.SetValue(null, s.Item2);
+            }
         }
     }
 }
