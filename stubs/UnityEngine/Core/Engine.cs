@@ -48,6 +48,11 @@ namespace UnityEngine
         /// <summary>Forgets every object and timer: a fresh start, as when the game is launched.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); startQueue.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); operations.Clear();
             Exceptions.Clear(); Placeholders.Clear();
             pendingScene = null; pendingOperation = null; QuitRequested = false;
