@@ -72,7 +72,7 @@ namespace TouchScript.Gestures
         public Vector3 WorldDeltaPosition { get; private set; }
         public Vector2 ScreenPosition { get; private set; }
 
-        internal void Start(Vector3 world)
+        internal void Begin(Vector3 world)
         {
             ScreenPosition = Camera.main.WorldToScreenPoint(world);
             LocalDeltaPosition = WorldDeltaPosition = Vector3.zero;
@@ -127,7 +127,7 @@ namespace TouchScript
         {
             PanGesture g = Find<PanGesture>(go);
             if (g == null) return false;
-            g.Start(at);
+            g.Begin(at);
             return true;
         }
 

@@ -36,6 +36,7 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
         public float scaleFactor { get; set; } = 1f;
     }
 
