@@ -215,6 +215,7 @@ namespace Host
             }
             Frames(UnityEngine.Time.Step);
             TouchInput.PanEnd(go);
+            TouchInput.Release(go);
             Frames(SettleSeconds);
         }
 
