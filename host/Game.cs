@@ -27,6 +27,7 @@ namespace Host
             Engine.Reset();
             Engine.Output = Print;
             Engine.SceneBuilder = Scenes.Build;
+            GooglePlay.MainActivity.Register(peer => Peer = peer);
             Text.TextChanged -= OnText;
             Text.TextChanged += OnText;
             Application.persistentDataPath = Path.GetFullPath(dataDir);

@@ -18,6 +18,13 @@ namespace Host
                 Put<Text>("Canvas/Progress");
             },
             ["MainMenuScene"] = () => { },
+            ["GooglePlayDemoScene"] = () =>
+            {
+                Put<RawImage>("Canvas/Img/Image");
+                Put<Text>("Message");
+                Put<AndroidController>("Canvas");
+                Put<Controller>("Canvas");
+            },
         };
 
         public static void Build(string scene)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XmlSerialization;
 using System;
 using Torvotor.Games;
 using TouchScript.Gestures;

@@ -48,6 +48,7 @@ namespace UnityEngine
         /// <summary>Forgets every object and timer: a fresh start, as when the game is launched.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); startQueue.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); operations.Clear();
             Exceptions.Clear(); Placeholders.Clear();
             pendingScene = null; pendingOperation = null; QuitRequested = false;
@@ -55,6 +56,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Resources.Reset();
+            UnityPlayer.Reset();
             SceneManagement.SceneManager.activeScene = "";
         }
 
@@ -162,6 +164,7 @@ namespace UnityEngine
         {
             Time.Advance();
             foreach (AsyncOperation op in operations.ToList()) op.Tick();
+            UnityPlayer.Deliver();
             RunStarts();
             foreach (MonoBehaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled && !b.destroyed) Messages.Invoke(b, "Update");
             foreach (Invocation inv in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())

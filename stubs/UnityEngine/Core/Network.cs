@@ -134,4 +134,28 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(StaticTarget(className), true) { }
     }
+
+    /// <summary>The Java side's way to a GameObject (com.unity3d.player.UnityPlayer.UnitySendMessage): queued, delivered at the next frame.</summary>
+    public static class UnityPlayer
+    {
+        static readonly Queue<string[]> messages = new Queue<string[]>();
+
+        public static void UnitySendMessage(string gameObject, string methodName, string message)
+        {
+            messages.Enqueue(new[] { gameObject, methodName, message });
+        }
+
+        internal static void Deliver()
+        {
+            for (int n = messages.Count; n > 0; n--)
+            {
+                string[] m = messages.Dequeue();
+                GameObject go = Engine.FindPath(m[0], true);
+                if (go == null) Debug.LogWarning("SendMessage: object " + m[0] + " not found!");
+                else go.SendMessage(m[1], m[2]);
+            }
+        }
+
+        internal static void Reset() { messages.Clear(); }
+    }
 }

@@ -1,0 +1,4 @@
+namespace Torvotor.Games
+{
+    public enum RequestType { GIFT, WISH }
+}
