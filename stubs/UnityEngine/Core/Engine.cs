@@ -60,6 +60,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Resources.Reset();
+            UnityPlayer.Reset();
             SceneManagement.SceneManager.activeScene = "";
         }
 
@@ -167,6 +168,7 @@ namespace UnityEngine
         {
             Time.Advance();
             foreach (AsyncOperation op in operations.ToList()) op.Tick();
+            UnityPlayer.Deliver();
             RunStarts();
             foreach (MonoBehaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled && !b.destroyed) Messages.Invoke(b, "Update");
             foreach (Invocation inv in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())
