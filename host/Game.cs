@@ -25,10 +25,10 @@ namespace Host
         {
             this.print = print;
             Engine.Reset();
+            GooglePlay.MainActivity.Register(peer => Peer = peer);
             Statics.Reset();
             Engine.Output = Print;
             Engine.SceneBuilder = Scenes.Build;
-            GooglePlay.MainActivity.Register(peer => Peer = peer);
             Text.TextChanged -= OnText;
             Text.TextChanged += OnText;
             Application.persistentDataPath = Path.GetFullPath(dataDir);
