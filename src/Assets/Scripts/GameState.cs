@@ -22,6 +22,8 @@ public class GameState
 	public int UnlockedAchievements;
 	public int WonGames;
 	public int LostGames;
+	/// <summary>The day (yyyy-MM-dd) the daily reward was last taken.</summary>
+	public string DailyRewardDay = "";
 
 	/// <summary>
 	/// The rank reached: rank n needs the points of every rank below it (POINTS_TABLE[0..n-1] summed).

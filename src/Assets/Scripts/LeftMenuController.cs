@@ -4,7 +4,6 @@ using Torvotor.GUI;
 using Torvotor.Midi;
 using GameScene.Camera;
 using TouchScript.Gestures;
-using TouchScript.Gestures.Simple;
 
 public class LeftMenuController : MonoBehaviour
 {

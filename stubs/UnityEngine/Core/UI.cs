@@ -85,6 +85,7 @@ namespace UnityEngine.UI
         public int resizeTextMinSize { get; set; }
         public int resizeTextMaxSize { get; set; }
         public bool supportRichText { get; set; } = true;
+        public float preferredHeight { get { return fontSize * value.Split('\n').Length * 1.2f; } }
     }
 
     public enum ImageType { Simple, Sliced, Tiled, Filled }
@@ -106,6 +107,7 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
+        public virtual void Select() { }
     }
 
     public class Button : Selectable

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Torvotor.PScripts.Globals;
 using Torvotor.GUI;
 using System;
 using Piano;

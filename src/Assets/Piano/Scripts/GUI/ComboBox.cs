@@ -158,10 +158,10 @@ public class ComboBox : MonoBehaviour
         switch (CurrentItem.transform.FindChild("Text").GetComponent<UnityEngine.UI.Text>().text)
         {
             case OctavesName.DO_RE:
-                GameManager.Instance.GameSettings.CurrentOctavesName = OctavesNames.Do_Re;
+                GameManager.Instance.GameSettings.CurrentOctavesName = Settings.OctavesNames.Do_Re;
                 break;
             case OctavesName.C_D:
-                GameManager.Instance.GameSettings.CurrentOctavesName = OctavesNames.C_D;
+                GameManager.Instance.GameSettings.CurrentOctavesName = Settings.OctavesNames.C_D;
                 break;
         }
 
