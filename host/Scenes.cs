@@ -1,36 +1,17 @@
 // The scene table: for each scene, the project's components it holds and the object path each sits on,
 // read from the scripts' own lookups. No scene files exist; nothing else (positions, sizes, art) is placed.
-using System;
-using System.Collections.Generic;
+// Each scene is a method named after it, in host/Scenes/<Scene>.cs.
+using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
-        static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
-        {
-            ["LoadingScene"] = () =>
-            {
-                Put<LoadingSceneController>("LoadingScene");
-                Put<BarScript>("LoadingBar");
-                Put<Text>("Canvas/Progress");
-            },
-            ["MainMenuScene"] = () => { },
-            ["GooglePlayDemoScene"] = () =>
-            {
-                Put<RawImage>("Canvas/Img/Image");
-                Put<Text>("Message");
-                Put<AndroidController>("Canvas");
-                Put<Controller>("Canvas");
-            },
-        };
-
         public static void Build(string scene)
         {
-            Action build;
-            if (table.TryGetValue(scene, out build)) build();
+            MethodInfo build = typeof(Scenes).GetMethod(scene, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            if (build != null) build.Invoke(null, null);
             else Debug.LogError("Scene '" + scene + "' couldn't be loaded because it has not been added to the build settings");
         }
 
