@@ -115,7 +115,7 @@ namespace Host
                     break;
                 case "type":
                     {
-                        string path = Before(rest, out string text);
+                        string text = "", path = Engine.FindPath(rest, false) != null ? rest : Before(rest, out text);
                         Required(path).GetComponent<InputField>().text = text;
                         Frames(SettleSeconds);
                         break;
