@@ -139,6 +139,10 @@ namespace Host
                     else Peer(rest);
                     Frames(SettleSeconds);
                     break;
+                case "invitation":
+                    GooglePlay.MainActivity.Invitation = true;
+                    Frames(SettleSeconds);
+                    break;
                 case "wait":
                     Frames(Number(rest));
                     break;
@@ -153,7 +157,7 @@ namespace Host
                     Application.Quit();
                     break;
                 default:
-                    Print("[host] unknown command: " + verb + " (tap, press, release, hold, pan, key, type, slide, call, peer, wait, show, scene, quit)");
+                    Print("[host] unknown command: " + verb + " (tap, press, release, hold, pan, key, type, slide, call, peer, invitation, wait, show, scene, quit)");
                     break;
             }
         }

@@ -101,10 +101,10 @@ public class GuestControlle : UserController
 	private void _leaveAction(string action) {
 		switch (action) {
 			case "host_left":
-				LobbyController.OnGuestLeft();
+				LobbyController.OnHostLeft();
 				break;
 			case "guest_left":
-				LobbyController.OnHostLeft();
+				LobbyController.OnGuestLeft();
 				break;
 			default:
 				Debug.LogWarning("Incorrect action: " + action);

@@ -1,0 +1,103 @@
+using Host;
+using Torvotor.Games;
+using UnityEngine;
+using Xunit;
+
+namespace Piano.Tests
+{
+    public class MultiplayerTests
+    {
+        const string Rows = "Lobby/Room/ListObject/Background/List/Rows/";
+        const string HostButtons = "Lobby/Room/HostPanel/Buttons/";
+
+        static Game Room(bool guest)
+        {
+            Game game = GameStartTests.NewGame();
+            game.Start();
+            game.Run("scene MultiplayerScene");
+            GamePlatform.Instance.Connect();
+            if (guest) game.Run("invitation");
+            game.Run(guest ? "tap Lobby/Buttons/InviteFriendsButton" : "tap Lobby/Buttons/QuickGameButton");
+            return game;
+        }
+
+        static bool Shown(string path) { return Engine.FindPath(path, false).activeInHierarchy; }
+
+        [Fact]
+        public void SignedInQuickGameOpensTheRoomAsHostAndPlayStartsTheDuel()
+        {
+            Game game = GameStartTests.NewGame();
+            game.Start();
+            game.Run("scene MultiplayerScene");
+            game.Run("tap Lobby/Buttons/QuickGameButton");
+            Assert.Contains("Sign in required", game.Lines);
+            game.Run("tap InfoPopup/InfoPopup/OKButton");
+            game.Run("tap Lobby/Buttons/QuickGameButton");
+
+            Assert.Contains("[text] Lobby/Room/Header/Text: HOST", game.Lines);
+            Assert.Contains("[text] Lobby/Room/HostPanel/UserPanel/Guest/NameCanvas/UserName: Opponent", game.Lines);
+            Assert.Equal(4, Engine.FindPath(Rows, false).transform.childCount);
+            game.Run("tap " + HostButtons + "PlayButton");
+            Assert.Contains("You have to choose the song", game.Lines);
+            game.Run("tap InfoPopup/InfoPopup/OKButton");
+            game.Run("tap " + Rows + "Ode to Joy");
+            Assert.Contains("[peer<-] {\"signalType\":\"song\",\"action\":\"Ode to Joy\"}", game.Lines);
+            game.Run("tap " + HostButtons + "PlayButton");
+            Assert.Contains("Wait for a player", game.Lines);
+            game.Run("tap InfoPopup/InfoPopup/OKButton");
+            game.Run("peer {\"signalType\":\"ready\",\"action\":\"ready\"}");
+            game.Run("tap " + HostButtons + "PlayButton");
+
+            Assert.Contains("[peer<-] {\"signalType\":\"play\",\"action\":\"start\"}", game.Lines);
+            Assert.Contains("[scene] GameScene", game.Lines);
+            Assert.Equal(GameManager.TypeOfGame.MULTIPLAYER, GameManager.Instance.Game);
+            Assert.Equal("Ode to Joy", GameManager.Instance.ChoosenSong.Helper.SongName);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void PlayIsRefusedAgainWhenTheGuestTakesBackReady()
+        {
+            Game game = Room(false);
+            game.Run("tap " + Rows + "Minuet in G");
+            game.Run("peer {\"signalType\":\"ready\",\"action\":\"ready\"}");
+            game.Run("peer {\"signalType\":\"ready\",\"action\":\"unready\"}");
+            game.Run("tap " + HostButtons + "PlayButton");
+
+            Assert.Contains("Wait for a player", game.Lines);
+            Assert.DoesNotContain("[peer<-] {\"signalType\":\"play\",\"action\":\"start\"}", game.Lines);
+        }
+
+        [Fact]
+        public void TheGuestGetsTheHostsSongByNameAndStartsOnTheHostsSignal()
+        {
+            Game game = Room(true);
+            Assert.Contains("[text] Lobby/Room/Header/Text: GUEST", game.Lines);
+            game.Run("peer {\"signalType\":\"song\",\"action\":\"Minuet in G\"}");
+            game.Run("tap Lobby/Room/GuestPanel/Buttons/ReadyButton");
+            game.Run("tap Lobby/Room/GuestPanel/Buttons/UnreadyButton");
+            Assert.Contains("[peer<-] {\"signalType\":\"ready\",\"action\":\"ready\"}", game.Lines);
+            Assert.Contains("[peer<-] {\"signalType\":\"ready\",\"action\":\"unready\"}", game.Lines);
+            game.Run("peer {\"signalType\":\"play\",\"action\":\"start\"}");
+
+            Assert.Contains("[scene] GameScene", game.Lines);
+            Assert.Equal("Minuet in G", GameManager.Instance.ChoosenSong.Helper.SongName);
+        }
+
+        [Fact]
+        public void LeavingTellsTheOtherSideWhichClosesItsRoom()
+        {
+            Game game = Room(false);
+            game.Run("tap " + HostButtons + "CancelButton");
+            Assert.Contains("[peer<-] {\"signalType\":\"leave\",\"action\":\"host_left\"}", game.Lines);
+            Assert.False(Shown("Lobby/Room"));
+
+            game = Room(true);
+            game.Run("peer {\"signalType\":\"leave\",\"action\":\"host_left\"}");
+            game.Run("tap InfoPopup/InfoPopup/OKButton");
+            Assert.Contains("Host left the room", game.Lines);
+            Assert.False(Shown("Lobby/Room"));
+            Assert.True(Shown("Lobby/Buttons/QuickGameButton"));
+        }
+    }
+}
