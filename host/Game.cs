@@ -150,7 +150,7 @@ namespace Host
                     Show(rest);
                     break;
                 case "scene":
-                    UnityEngine.SceneManagement.SceneManager.LoadScene(rest);
+                    LoadingSceneController.LoadScene(rest);
                     Frames(SettleSeconds);
                     break;
                 case "quit":
