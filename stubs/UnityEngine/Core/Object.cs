@@ -170,7 +170,7 @@ namespace UnityEngine
             return value;
         }
 
-        // Scene supply: inspector fields of an engine object type get named placeholder assets.
+        // Scene supply: inspector fields of an engine object type (not hidden from it) get named placeholder assets.
         internal static void FillPlaceholders(Component c)
         {
             foreach (FieldInfo f in SerializedFields(c.GetType()))
@@ -181,7 +181,7 @@ namespace UnityEngine
                     if (f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                     continue;
                 }
-                if (!typeof(Object).IsAssignableFrom(t)) continue;
+                if (!typeof(Object).IsAssignableFrom(t) || f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (!ReferenceEquals(f.GetValue(c), null)) continue;
                 Object placeholder = Placeholder(t, c.gameObject.name + "." + f.Name, c.gameObject.isAsset);
                 if (placeholder != null) f.SetValue(c, placeholder);

@@ -42,6 +42,7 @@ namespace Torvotor.IAP
 		#region Methods
 		private void Awake()
 		{
+			instance = this;
 			Unibiller.onBillerReady += billerReady;
 			Unibiller.onPurchaseCompleteEvent += purchased;
 			Unibiller.onPurchaseFailed += failed;
