@@ -13,7 +13,7 @@ public class MetronomeSettings
 	public int metronomeTempo = 120;
 	public float metronomeVolume = 1f;
 	public int metronomeWhichSound;
-	public int metronomeMetrumUp = 4;
+	public int metronomeMetrumUp = 3;
 	public int metronomeMetrumDown = 4;
 	public Vector3 oldmetOFFposition;
 }

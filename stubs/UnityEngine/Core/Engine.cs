@@ -261,6 +261,9 @@ namespace UnityEngine
         }
         #endregion
 
+        /// <summary>Marks an object the scene supply built in full (a prefab part): lookups on it no longer add what is missing.</summary>
+        public static void Complete(GameObject go) { go.lenient = false; }
+
         /// <summary>Runs code as a scene table does: objects made here are scene objects, woken once the scene is built.</summary>
         public static T Build<T>(Func<T> build)
         {

@@ -200,12 +200,27 @@ namespace UnityEngine
             string[] parts = trimmed.Split('/');
             GameObject existing = Engine.FindPath(trimmed, parts.Length == 1 && !path.StartsWith("/"));
             if (existing != null) return existing.activeInHierarchy ? existing : null;
+            if (parts.Length > 1 && !path.StartsWith("/"))
+            {
+                // As in Unity, "A/B" without a leading "/" is also found where A is not a root.
+                GameObject nested = Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && EndsWith(g.transform, parts));
+                if (nested != null) return nested;
+            }
             GameObject root = Engine.Roots().FirstOrDefault(g => g.name == parts[0] && g.lenient)
                 ?? Engine.Roots().FirstOrDefault(g => g.name == parts[0]);
             if (root == null) root = Engine.CreatePlaceholder(parts[0], null);
             if (parts.Length == 1) return root.activeInHierarchy ? root : null;
             Transform found = root.transform.Find(string.Join("/", parts.Skip(1)));
             return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+        }
+
+        static bool EndsWith(Transform t, string[] parts)
+        {
+            for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+            {
+                if (t == null || t.gameObject.name != parts[i]) return false;
+            }
+            return true;
         }
 
         public static GameObject FindWithTag(string tag)

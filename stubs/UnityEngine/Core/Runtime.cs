@@ -26,7 +26,7 @@ namespace UnityEngine
 
     public static class AudioSettings
     {
-        public static double dspTime { get { return Time.frameCount * (double)Time.Step; } }
+        public static double dspTime { get { return Time.frameCount / 30.0; } }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }

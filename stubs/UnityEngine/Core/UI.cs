@@ -119,11 +119,12 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
-        float current;
+        [SerializeField] float current, min, max = 1f;
+        [SerializeField] bool whole;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
+        public float minValue { get { return min; } set { min = value; } }
+        public float maxValue { get { return max; } set { max = value; } }
+        public bool wholeNumbers { get { return whole; } set { whole = value; } }
 
         public float value
         {
