@@ -41,6 +41,9 @@ namespace Piano.Tests
             Assert.Contains(game.Lines, l => l.StartsWith("[audio] BackgroundAudioSource Background at"));
             Assert.Contains(game.Lines, l => l.StartsWith("[audio] BackgroundAudioSource Background stop at"));
             Assert.Equal(0.5f * 0.15f, GameManager.Instance.Audio.GetAudioSource(Torvotor.Audio.AudioSourceNames.ButtonsAudioSource).volume, 3);
+            Engine.FindPath(Rows + "GPGButton/Button", false).GetComponent<Button>().onClick.Invoke();
+            game.Frames(1);
+            Assert.Equal("Sign out", Text(Rows + "GPGButton/Button/Text"));
             game.Run("key Escape");
             Assert.Equal("MainMenuScene", game.Scene);
             Assert.Empty(Engine.Exceptions);

@@ -35,11 +35,11 @@ public class GPGButton : MonoBehaviour
     {
         if(obj)
         {
-            buttonText.text = SIGN_IN;
+            buttonText.text = SIGN_OUT;
         }
         else
         {
-            buttonText.text = SIGN_OUT;
+            buttonText.text = SIGN_IN;
         }
     }
 
