@@ -76,6 +76,7 @@ public class MainMenuGUIController : MonoBehaviour {
         }
 
         GameManager.Instance.IsFirsStart = false;
+        InitTorvotorApi();
     }
 
     private void OnBecameVisible()

@@ -156,6 +156,10 @@ public class GameManager : MonoBehaviour
 	{
 		IsFirsStart = true;
 		PlayerStatus = Torvotor.Games.GPMatch.PlayerStatus.UNKNOWN;
+		if (GameSettings.IsMusicOn)
+		{
+			Audio.Play(SoundNames.Background, AudioSourceNames.BackgroundAudioSource);
+		}
 	}
 
 	public void SaveAll()
