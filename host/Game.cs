@@ -85,8 +85,11 @@ namespace Host
             switch (verb)
             {
                 case "tap":
-                    if (Touch(rest, TouchInput.Press, "press")) Frames(UnityEngine.Time.Step);
-                    Touch(rest, TouchInput.Release, "release");
+                    {
+                        GameObject target = Engine.FindPath(rest, false);
+                        if (Touch(rest, TouchInput.Press, "press")) Frames(UnityEngine.Time.Step);
+                        if (target != null && target.activeInHierarchy) Touch(rest, TouchInput.Release, "release");
+                    }
                     Frames(SettleSeconds);
                     break;
                 case "press":
