@@ -59,18 +59,17 @@ namespace Host
             Engine.SceneObject("UI/Combo/ParticleSystem").SetActive(false);
             Put<CountDownController>("UI/CountDown");
             // the end of a Career song: the score popup and its extra bonus; the multiplayer result
-            EndSongPopup end = Put<EndSongPopup>("UI/EndSongPopup");
+            Put<EndSongPopup>("UI/EndSongPopup").gameObject.SetActive(false);
             foreach (string b in new[] { "repeat", "next", "songList" })
                 Put<GUIButton>("UI/EndSongPopup/background/buttons/" + b);
             foreach (string n in new[] { "number4", "number3", "number2", "number1" })
-                Put<Text>("UI/EndSongPopup/background/score_panel/Canvas/Image/" + n);
+                Put<Text>("UI/EndSongPopup/background/score_panel/Canvas/Image/" + n).text = "0\n1\n2\n3\n4\n5\n6\n7\n8\n9\n0";
             Put<SpriteRenderer>("UI/EndSongPopup/spinning_circle");
             Put<SpriteRenderer>("UI/EndSongPopup/spinning_circle_small");
             Put<SpriteRenderer>("UI/EndSongPopup/crown");
             Put<ParticleSystem>("UI/EndSongPopup/EndFirework");
             Put<Text>("UI/EndSongPopup/ExtraBonus/Canvas/Text");
             Put<ExtraBonus>("UI/EndSongPopup/ExtraBonus").GetComponent<GUIButton>();
-            end.gameObject.SetActive(false);
             Put<MultiplayerFullScreenPopup>("UI/EndMultiplayerPopup");
             Put<Animation>("UI/EndMultiplayerPopup/FullScreenPopup").gameObject.SetActive(false);
 

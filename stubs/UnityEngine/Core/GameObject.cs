@@ -199,13 +199,14 @@ namespace UnityEngine
             string trimmed = path.TrimStart('/');
             string[] parts = trimmed.Split('/');
             GameObject existing = Engine.FindPath(trimmed, parts.Length == 1 && !path.StartsWith("/"));
-            if (existing != null) return existing.activeInHierarchy ? existing : null;
+            // as in Unity, a path needs an active root; the objects under it are found even when inactive
+            if (existing != null) return (parts.Length == 1 ? existing : existing.transform.root.gameObject).activeInHierarchy ? existing : null;
             GameObject root = Engine.Roots().FirstOrDefault(g => g.name == parts[0] && g.lenient)
                 ?? Engine.Roots().FirstOrDefault(g => g.name == parts[0]);
             if (root == null) root = Engine.CreatePlaceholder(parts[0], null);
             if (parts.Length == 1) return root.activeInHierarchy ? root : null;
             Transform found = root.transform.Find(string.Join("/", parts.Skip(1)));
-            return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+            return found != null && root.activeInHierarchy ? found.gameObject : null;
         }
 
         public static GameObject FindWithTag(string tag)
