@@ -199,7 +199,8 @@ namespace UnityEngine
             string trimmed = path.TrimStart('/');
             string[] parts = trimmed.Split('/');
             GameObject existing = Engine.FindPath(trimmed, parts.Length == 1 && !path.StartsWith("/"));
-            if (existing != null) return existing.activeInHierarchy ? existing : null;
+            // as in Unity, a path needs an active root; the objects under it are found even when inactive
+            if (existing != null) return (parts.Length == 1 ? existing : existing.transform.root.gameObject).activeInHierarchy ? existing : null;
             if (parts.Length > 1 && !path.StartsWith("/"))
             {
                 // As in Unity, "A/B" without a leading "/" is also found where A is not a root.
@@ -211,7 +212,7 @@ namespace UnityEngine
             if (root == null) root = Engine.CreatePlaceholder(parts[0], null);
             if (parts.Length == 1) return root.activeInHierarchy ? root : null;
             Transform found = root.transform.Find(string.Join("/", parts.Skip(1)));
-            return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+            return found != null && root.activeInHierarchy ? found.gameObject : null;
         }
 
         static bool EndsWith(Transform t, string[] parts)
