@@ -12,6 +12,7 @@ namespace Host
     {
         static void GameScene()
         {
+            Prefabs.Metronome();
             Put<GameController>("GameController");
             Put<MidiPlayer>("MidiPlayer");
             Put<GameAds>("GameAds");
