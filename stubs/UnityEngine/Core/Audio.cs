@@ -10,9 +10,7 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; }
         public bool isPlaying { get; private set; }
         public float time { get; set; }
@@ -45,12 +43,5 @@ namespace UnityEngine
         }
 
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

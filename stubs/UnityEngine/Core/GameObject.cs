@@ -229,12 +229,6 @@ namespace UnityEngine
             return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         }
 
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
         #endregion
 
         // A copy of the tree under source: same names, flags, local placement and component types.

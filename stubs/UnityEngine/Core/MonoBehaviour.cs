@@ -103,7 +103,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, onEnabledCalled;
 
-        public bool useGUILayout { get; set; }
 
         // Awake once, then OnEnable; Start waits for the first frame.
         internal void Activate()
@@ -162,7 +161,6 @@ namespace UnityEngine
             return Begin(routine, methodName);
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Begin(routine, null); }
 
         Coroutine Begin(IEnumerator routine, string methodName)
         {
@@ -203,13 +201,11 @@ namespace UnityEngine
         #region Invoke
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, -1)); }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, repeatRate)); }
 
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == (object)this); }
 
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName); }
 
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.target == (object)this && i.method == methodName); }
         #endregion
 
         public static void print(object message) { Debug.Log(message); }

@@ -20,7 +20,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID() { return id; }
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -117,8 +116,6 @@ namespace UnityEngine
         }
         #endregion
     }
-
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
     // What Unity's serializer keeps: the fields an inspector shows, copied on Instantiate and filled with placeholders in a scene.
     internal static class Serialization

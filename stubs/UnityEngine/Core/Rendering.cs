@@ -7,15 +7,11 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public class Texture2D : Texture
@@ -37,9 +33,6 @@ namespace UnityEngine
 
         public static Texture2D blackTexture { get { return black ?? (black = new Texture2D(4, 4) { name = "blackTexture" }); } }
 
-        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * (width - 1)), (int)(v * (height - 1))); }
-        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
         public void Apply() { }
@@ -100,22 +93,13 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material material { get; set; } = new Material();
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -137,8 +121,6 @@ namespace UnityEngine
         }
 
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         public override Bounds bounds
         {
@@ -153,46 +135,28 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
-
     public class LineRenderer : Renderer
     {
         readonly List<Vector3> points = new List<Vector3>();
         public int positionCount { get { return points.Count; } set { while (points.Count < value) points.Add(Vector3.zero); while (points.Count > value) points.RemoveAt(points.Count - 1); } }
-        public int numPositions { get { return positionCount; } set { positionCount = value; } }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 p) { if (index >= points.Count) positionCount = index + 1; points[index] = p; }
-        public Vector3 GetPosition(int index) { return points[index]; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public float startWidth { get; set; }
-        public float endWidth { get; set; }
-        public Color startColor { get; set; }
-        public Color endColor { get; set; }
-        public bool useWorldSpace { get; set; } = true;
     }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
         public bool loop { get; set; }
         public float startSize { get; set; } = 1;
         public Color startColor { get; set; } = Color.white;
         public float startLifetime { get; set; } = 1;
-        public float startSpeed { get; set; } = 1;
-        public float duration { get { return 1f; } }
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { Play(); }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { Stop(); }
         public void Pause() { isPlaying = false; }
         public void Clear() { }
-        public void Emit(int count) { }
-        public void Simulate(float t) { }
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -210,10 +174,7 @@ namespace UnityEngine
         public float aspect { get { return (float)pixelWidth / pixelHeight; } set { } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
         public float depth { get; set; }
-        public float fieldOfView { get; set; } = 60;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -230,21 +191,12 @@ namespace UnityEngine
             return new Vector3(((p.x - c.x) / w + 1) / 2 * Screen.width, ((p.y - c.y) / h + 1) / 2 * Screen.height, p.z - c.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
 
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
     }
 
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
         public virtual Bounds bounds { get { return new Bounds(transform.position + (Vector3)offset, Vector3.zero); } }
     }
 
@@ -252,18 +204,6 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = new Vector2(1, 1);
         public override Bounds bounds { get { Vector3 s = transform.lossyScale; return new Bounds(transform.position + (Vector3)offset, new Vector3(size.x * s.x, size.y * s.y, 0)); } }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-    }
-
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity { get; set; }
-        public bool isKinematic { get; set; }
-        public float gravityScale { get; set; } = 1;
     }
 
     #region Animation
@@ -276,16 +216,11 @@ namespace UnityEngine
     {
         internal AnimationClip clip;
         public string name { get; internal set; }
-        public float speed { get; set; } = 1;
         public float time { get; set; }
-        public float normalizedTime { get; set; }
         public float length { get { return clip.length; } }
         public bool enabled { get; set; }
-        public WrapMode wrapMode { get; set; }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     // Play records the clip; a clip lasts a fixed short time.
     public class Animation : Behaviour, IEnumerable
@@ -295,8 +230,6 @@ namespace UnityEngine
         float playStart;
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
 
         /// <summary>The clips played, in order.</summary>
         public readonly List<string> Played = new List<string>();
@@ -315,8 +248,6 @@ namespace UnityEngine
         }
 
         public AnimationClip GetClip(string name) { return State(name).clip; }
-        public void AddClip(AnimationClip c, string name) { State(name).clip = c; }
-        public int GetClipCount() { return states.Count; }
 
         public bool Play() { return Play(clip != null ? clip.name : name); }
 
@@ -330,26 +261,20 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play(string name, PlayMode mode) { return Play(name); }
-        public bool Play(PlayMode mode) { return Play(); }
-        public void CrossFade(string name) { Play(name); }
         public void Stop() { playing = null; }
         public void Stop(string name) { if (playing == name) playing = null; }
         public void Rewind() { }
         public void Rewind(string name) { }
-        public void Sample() { }
 
         public bool isPlaying
         {
-            get { return playing != null && Time.time - playStart < State(playing).length * Mathf.Max(0.01f, Mathf.Abs(State(playing).speed) > 0 ? 1 / Mathf.Abs(State(playing).speed) : 1); }
+            get { return playing != null && Time.time - playStart < State(playing).length; }
         }
 
         public bool IsPlaying(string name) { return playing == name && isPlaying; }
 
         public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
     }
-
-    public class RuntimeAnimatorController : Object { }
 
     public class Animator : Behaviour
     {
@@ -359,18 +284,11 @@ namespace UnityEngine
         public readonly List<string> Played = new List<string>();
 
         public float speed { get; set; } = 1;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public void Play(string state) { Played.Add(state); }
         public void Play(string state, int layer) { Play(state); }
         public void Play(string state, int layer, float normalizedTime) { Play(state); }
-        public void SetTrigger(string name) { Played.Add(name); parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0f; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
     }
     #endregion
 }

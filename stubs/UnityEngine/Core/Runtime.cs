@@ -12,13 +12,8 @@ namespace UnityEngine
         public const float Step = 1f / 30f;
         static int frames;
         public static float time { get { return frames * Step; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float unscaledTime { get { return time; } }
-        public static float realtimeSinceStartup { get { return time; } }
         public static float deltaTime { get { return Step; } }
-        public static float unscaledDeltaTime { get { return Step; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get { return frames; } }
         internal static void Advance() { frames++; }
         internal static void Reset() { frames = 0; }
@@ -40,10 +35,7 @@ namespace UnityEngine
         public static void SendKey(KeyCode key) { sent.Add(key); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount { get { return 0; } }
 
         internal static void EndFrame()
         {
@@ -59,12 +51,7 @@ namespace UnityEngine
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static float dpi { get { return 320; } }
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
@@ -80,12 +67,6 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static string version { get { return "1.0"; } }
-        public static string bundleIdentifier { get { return "pl.torvotor.pianobach"; } }
-        public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
         public static string loadedLevelName { get { return SceneManagement.SceneManager.activeScene; } }
 
         public static void OpenURL(string url) { Engine.Output("[url] " + url); }
@@ -103,7 +84,6 @@ namespace UnityEngine
             return op;
         }
 
-        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -146,7 +126,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Output(message == null ? "Null" : message.ToString()); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Engine.Output("[warning] " + message); }
         public static void LogError(object message) { Engine.Output("[error] " + message); }
 
@@ -210,9 +189,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {
@@ -284,10 +261,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return true; } }
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
@@ -297,9 +271,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string name) { Engine.RequestScene(name, null); }
 
-        public static void LoadScene(string name, LoadSceneMode mode) { LoadScene(name); }
 
-        public static AsyncOperation LoadSceneAsync(string name) { return Application.LoadLevelAsync(name); }
     }
 }
 
@@ -320,6 +292,5 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum UserScope { Global, FriendsOnly }
     public enum TimeScope { Today, Week, AllTime }
 }

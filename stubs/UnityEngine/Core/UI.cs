@@ -29,18 +29,12 @@ namespace UnityEngine.Events
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public float scaleFactor { get; set; } = 1f;
     }
-
-    public class Font : Object { }
 }
 
 namespace UnityEngine.UI
@@ -52,9 +46,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
     }
 
     public class MaskableGraphic : Graphic { }
@@ -79,24 +70,17 @@ namespace UnityEngine.UI
         }
 
         public int fontSize { get; set; } = 14;
-        public Font font { get; set; }
         public TextAnchor alignment { get; set; }
         public bool resizeTextForBestFit { get; set; }
         public int resizeTextMinSize { get; set; }
         public int resizeTextMaxSize { get; set; }
-        public bool supportRichText { get; set; } = true;
         public float preferredHeight { get { return fontSize * value.Split('\n').Length * 1.2f; } }
     }
-
-    public enum ImageType { Simple, Sliced, Tiled, Filled }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public float fillAmount { get; set; } = 1f;
-        public bool preserveAspect { get; set; }
-        public void SetNativeSize() { }
     }
 
     public class RawImage : MaskableGraphic
@@ -139,7 +123,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public float normalizedValue { get { return maxValue == minValue ? 0 : (current - minValue) / (maxValue - minValue); } set { this.value = minValue + value * (maxValue - minValue); } }
     }
 
     public class Scrollbar : Selectable
@@ -168,9 +151,7 @@ namespace UnityEngine.UI
         public class SubmitEvent : UnityEvent<string> { }
         string current = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public Text textComponent { get; set; }
-        public int characterLimit { get; set; }
 
         public string text
         {
@@ -187,19 +168,11 @@ namespace UnityEngine.UI
 
         public bool isFocused { get; private set; }
         public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { isFocused = false; }
     }
 
     public class Mask : UIBehaviour
     {
-        public bool showMaskGraphic { get; set; } = true;
     }
 
-    public class Shadow : UIBehaviour
-    {
-        public Color effectColor { get; set; }
-        public Vector2 effectDistance { get; set; }
-    }
-
-    public class Outline : Shadow { }
+    public class Outline : UIBehaviour { }
 }
