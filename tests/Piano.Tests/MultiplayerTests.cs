@@ -99,5 +99,50 @@ namespace Piano.Tests
             Assert.False(Shown("Lobby/Room"));
             Assert.True(Shown("Lobby/Buttons/QuickGameButton"));
         }
+            static Game Duel(bool guest)
+        {
+            Game game = Room(guest);
+            foreach (string c in guest ? new[] { "peer {\"signalType\":\"song\",\"action\":\"Minuet in G\"}", "tap Lobby/Room/GuestPanel/Buttons/ReadyButton", "peer {\"signalType\":\"play\",\"action\":\"start\"}" }
+                : new[] { "tap " + Rows + "Ode to Joy", "peer {\"signalType\":\"ready\",\"action\":\"ready\"}", "tap " + HostButtons + "PlayButton" })
+                game.Run(c);
+            game.Run("peer {\"signalType\":\"ready\",\"action\":\"readyToPlay\"}");
+            return game;
+        }
+
+        [Theory]
+        [InlineData(7, "You win!")]
+        [InlineData(8, "Score draw ")]
+        [InlineData(9, "You lose ... ")]
+        public void TheDuelCountsDownPlaysInCareerRulesSendsTheScoreAndEndsWithTheResult(int opponent, string header)
+        {
+            Game game = Duel(false);
+            Assert.Contains("[text] UI/CountDown/Background/Canvas/Value: 5", game.Lines);
+            game.Run("wait 7.95");
+            foreach (string key in new[] { "E5", "E5", "F5", "G5", "G5", "F5" })
+                game.Run("tap Keyboard/" + key);
+            game.Run("peer {\"signalType\":\"score\",\"action\":\"" + opponent + "\"}");
+            Assert.Contains("[peer<-] {\"signalType\":\"score\",\"action\":\"8\"}", game.Lines);
+            Assert.Contains("[text] UI/Scores/OpponentScore/Canvas/Points: " + opponent, game.Lines);
+            game.Run("wait 12");
+
+            Assert.True(Shown("UI/EndMultiplayerPopup/FullScreenPopup"));
+            string Text(string path) { return GameObject.Find("UI/EndMultiplayerPopup/FullScreenPopup/" + path).GetComponent<UnityEngine.UI.Text>().text; }
+            Assert.Equal(new[] { header, "8", opponent.ToString() }, new[] { Text("Header/CanvasName/Title"), Text("Canvas/Score"), Text("Canvas/OpponentScore") });
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void AnOpponentWhoLeavesDuringTheSongEndsTheDuel()
+        {
+            Game game = Duel(true);
+            game.Run("wait 8");
+            game.Run("peer left");
+            Assert.Equal("Opponent left", GameObject.Find("InfoPopup/InfoPopup/Canvas/Info").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.False(Shown("UI/Scores/MyScore"));
+            game.Run("tap InfoPopup/InfoPopup/OKButton");
+            game.Run("wait 2");
+            Assert.Equal("MultiplayerScene", game.Scene);
+            Assert.Empty(Engine.Exceptions);
+        }
     }
 }

@@ -312,6 +312,12 @@ namespace Torvotor.Games
                 Match.OnDataReceived(message);
         }
 
+        private void peerLeft(string state)
+        {
+            if (Match.OnPeerLeft != null)
+                Match.OnPeerLeft(state == "true");
+        }
+
         private void dataSent(string state)
         {
             if (Match.OnDataSent != null)

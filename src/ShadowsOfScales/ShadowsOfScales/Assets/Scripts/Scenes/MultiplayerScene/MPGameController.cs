@@ -35,9 +35,14 @@ public partial class MPGameController : MonoBehaviour {
 		}
 	}
 
+	CountDownController countDownController;
+
 	CountDownController countDown {
 		get {
-			return FindObjectOfType<CountDownController>();
+			if (ReferenceEquals(countDownController, null)) {
+				countDownController = FindObjectOfType<CountDownController>();
+			}
+			return countDownController;
 		}
 	}
 
@@ -94,6 +99,7 @@ public partial class MPGameController : MonoBehaviour {
 	}
 
 	void initMultiplayerMode() {
+		GameController.GMode = GameController.GameMode.Career;
 		FindObjectOfType<MidiPlayer>().LoadSong(GameManager.Instance.ChoosenSong);
 	}
 
