@@ -26,8 +26,7 @@ namespace Host
                 Put<MiniIconController>("Menu/MiniIcons/" + item);
             }
 
-            // The older button bar (seven MenuButtons with their particles), left switched off under the arc carousel
-            // that took its place: awake, it needs each MenuButton awake before it.
+            // The button bar (seven MenuButtons with their particles) under the arc carousel
             Put<ButtonsBehaviour>("Menu/Bar");
             foreach (string item in new[] { "Game", "Scores", "Multiplayer", "Settings", "Shop", "MoreApps", "Tracks" })
             {
@@ -35,7 +34,6 @@ namespace Host
                 Put<MenuButton>("Menu/Bar/" + item);
                 Put<MenuParticlesScaler>("Menu/Bar/" + item + "/Particles");
             }
-            Engine.SceneObject("Menu/Bar").SetActive(false);
 
             Put<GUIButton>("MyScore");
             Put<MyScoreController>("MyScore");

@@ -157,7 +157,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in objects.Where(g => !before.Contains(g) && !g.isAsset && g.transform.parent == null).ToList())
             {
-                go.ActivateTree();
+                go.ActivateTree(true);
             }
         }
         #endregion

@@ -63,17 +63,24 @@ namespace UnityEngine
         }
 
         // Awake/OnEnable for every component of the active subtree, in hierarchy order.
-        internal void ActivateTree()
+        // At a scene load the children wake first, as the scenes' scripts expect (ButtonsBehaviour wakes after its MenuButtons).
+        internal void ActivateTree(bool childrenFirst = false)
         {
             if (isAsset || destroyed || !activeInHierarchy || Engine.Deferring) return;
+            if (childrenFirst) ActivateChildren(true);
             foreach (Component c in components.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b != null && c.gameObject == this && activeInHierarchy) b.Activate();
             }
+            if (!childrenFirst) ActivateChildren(false);
+        }
+
+        void ActivateChildren(bool childrenFirst)
+        {
             foreach (Transform child in transform.children.ToArray())
             {
-                if (child.gameObject.active) child.gameObject.ActivateTree();
+                if (child.gameObject.active) child.gameObject.ActivateTree(childrenFirst);
             }
         }
 
