@@ -25,13 +25,9 @@ namespace UnityEngine
         /// <summary>Exceptions raised inside the scripts' messages and coroutines (Unity logs them and goes on).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        /// <summary>Placeholders created by lookups, by path, in the order they appeared.</summary>
-        public static readonly List<string> Placeholders = new List<string>();
-
         public static bool QuitRequested { get; internal set; }
 
         internal static bool Deferring;
-        internal static bool BuildingAsset;
 
         internal sealed class Invocation
         {
@@ -54,9 +50,9 @@ namespace UnityEngine
                 foreach (Component c in go.components) c.destroyed = true;
             }
             objects.Clear(); startQueue.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); operations.Clear();
-            Exceptions.Clear(); Placeholders.Clear();
+            Exceptions.Clear();
             pendingScene = null; pendingOperation = null; QuitRequested = false;
-            Deferring = false; BuildingAsset = false;
+            Deferring = false;
             Time.Reset();
             Input.Reset();
             Resources.Reset();
@@ -121,7 +117,6 @@ namespace UnityEngine
             bool asset = parent != null && parent.gameObject.isAsset;
             GameObject go = new GameObject(name, asset, true);
             if (parent != null) go.transform.SetParent(parent, false);
-            if (!asset) Placeholders.Add(PathOf(go));
             return go;
         }
 
@@ -263,14 +258,5 @@ namespace UnityEngine
 
         /// <summary>Marks an object the scene supply built in full (a prefab part): lookups on it no longer add what is missing.</summary>
         public static void Complete(GameObject go) { go.lenient = false; }
-
-        /// <summary>Runs code as a scene table does: objects made here are scene objects, woken once the scene is built.</summary>
-        public static T Build<T>(Func<T> build)
-        {
-            bool was = Deferring;
-            Deferring = true;
-            try { return build(); }
-            finally { Deferring = was; }
-        }
     }
 }

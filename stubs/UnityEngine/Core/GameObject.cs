@@ -18,7 +18,7 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, Engine.Deferring ? Engine.BuildingAsset : false, Engine.Deferring) { }
+        public GameObject(string name) : this(name, false, Engine.Deferring) { }
 
         public GameObject(string name, params Type[] types) : this(name)
         {
@@ -239,7 +239,7 @@ namespace UnityEngine
         #endregion
 
         // A copy of the tree under source: same names, flags, local placement and component types.
-        internal static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, bool deferring)
+        internal static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
             GameObject copy = new GameObject(source.name, false, source.lenient);
             copy.active = source.active;
@@ -259,7 +259,7 @@ namespace UnityEngine
             }
             foreach (Transform child in source.transform.children)
             {
-                GameObject cchild = CloneTree(child.gameObject, map, deferring);
+                GameObject cchild = CloneTree(child.gameObject, map);
                 cchild.transform.SetParent(copy.transform, false);
             }
             return copy;

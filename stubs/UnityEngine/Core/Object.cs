@@ -20,7 +20,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public override bool Equals(object other) { return (other == null && destroyed) || ReferenceEquals(this, other); }
@@ -61,7 +60,7 @@ namespace UnityEngine
                 return copy;
             }
             var map = new Dictionary<Object, Object>();
-            GameObject clone = GameObject.CloneTree(source, map, Engine.Deferring);
+            GameObject clone = GameObject.CloneTree(source, map);
             clone.name = source.name + "(Clone)";
             foreach (var pair in map.ToList())
             {

@@ -38,10 +38,7 @@ namespace Torvotor.Midi
 		}
 
 		/// <summary>The song's length in seconds.</summary>
-		public float TotalTime
-		{
-			get { return song == null ? 0f : TimeStringToTimeInSecondsConverter.Convert(song.Helper.Time); }
-		}
+		public float TotalTime { get; private set; }
 
 		/// <summary>The song's tempo (beats per minute).</summary>
 		public float LastBMP
@@ -84,6 +81,7 @@ namespace Torvotor.Midi
 		{
 			Stop();
 			this.song = song;
+			TotalTime = TimeStringToTimeInSecondsConverter.Convert(song.Helper.Time);
 			GameController controller = FindObjectOfType<GameController>();
 			if (controller != null)
 			{
