@@ -13,7 +13,7 @@ namespace Host
             // The carousel (Rows is the list's first child) and the mini icons beside it.
             Put<MenuButtonsController>("Menu/ArcList");
             Put<ArcHorizontalSliderList>("Menu/ArcList");
-            foreach (string item in new[] { "Game", "Scores", "Settings", "Shop", "MoreApps", "Tracks" })
+            foreach (string item in new[] { "Game", "Scores", "Multiplayer", "Settings", "Shop", "MoreApps", "Tracks" })
             {
                 Put<GUIButton>("Menu/ArcList/Rows/" + item + "/" + item);
                 Put<MenuItemController>("Menu/ArcList/Rows/" + item + "/" + item);

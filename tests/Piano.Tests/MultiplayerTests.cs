@@ -24,11 +24,13 @@ namespace Piano.Tests
         static bool Shown(string path) { return Engine.FindPath(path, false).activeInHierarchy; }
 
         [Fact]
-        public void SignedInQuickGameOpensTheRoomAsHostAndPlayStartsTheDuel()
+        public void TheMenuOpensTheLobbyWhereASignedInQuickGameOpensTheRoomAsHostAndPlayStartsTheDuel()
         {
             Game game = GameStartTests.NewGame();
             game.Start();
-            game.Run("scene MultiplayerScene");
+            game.Run("tap TutorialController/Tutorial/Skip");
+            game.Run("tap Menu/ArcList/Rows/Multiplayer/Multiplayer");
+            Assert.Equal("MultiplayerScene", game.Scene);
             game.Run("tap Lobby/Buttons/QuickGameButton");
             Assert.Contains("Sign in required", game.Lines);
             game.Run("tap InfoPopup/InfoPopup/OKButton");
@@ -110,10 +112,10 @@ namespace Piano.Tests
         }
 
         [Theory]
-        [InlineData(7, "You win!")]
-        [InlineData(8, "Score draw ")]
-        [InlineData(9, "You lose ... ")]
-        public void TheDuelCountsDownPlaysInCareerRulesSendsTheScoreAndEndsWithTheResult(int opponent, string header)
+        [InlineData(7, "You win!", "1", "0")]
+        [InlineData(8, "Score draw ", "0", "0")]
+        [InlineData(9, "You lose ... ", "0", "1")]
+        public void TheDuelCountsDownPlaysInCareerRulesSendsTheScoreAndEndsWithTheResultKeptAsWonOrLost(int opponent, string header, string won, string lost)
         {
             Game game = Duel(false);
             Assert.Contains("[text] UI/CountDown/Background/Canvas/Value: 5", game.Lines);
@@ -129,6 +131,12 @@ namespace Piano.Tests
             string Text(string path) { return GameObject.Find("UI/EndMultiplayerPopup/FullScreenPopup/" + path).GetComponent<UnityEngine.UI.Text>().text; }
             Assert.Equal(new[] { header, "8", opponent.ToString() }, new[] { Text("Header/CanvasName/Title"), Text("Canvas/Score"), Text("Canvas/OpponentScore") });
             Assert.Empty(Engine.Exceptions);
+
+            game = new Game(Application.persistentDataPath);
+            game.Start();
+            game.Run("scene ScoresScene");
+            Assert.Contains("[text] UI/ListObject/Panel/Panels/MPWon/Number: " + won, game.Lines);
+            Assert.Contains("[text] UI/ListObject/Panel/Panels/MPDefeat/Number: " + lost, game.Lines);
         }
 
         [Fact]

@@ -176,6 +176,7 @@ public class MenuButtonsController : MonoBehaviour
 		
 		gameButton.RealaseEvent   += gameEvent;
 		scoresButton.RealaseEvent += scoresEvent;
+		multiplayerButton.RealaseEvent += multiplayerEvent;
 		settingsButton.RealaseEvent += settingsEvent;
 		moreAppsButton.RealaseEvent += moreAppEvent;
 		trackButton.RealaseEvent += trackButtonEvent;
@@ -187,6 +188,7 @@ public class MenuButtonsController : MonoBehaviour
 		shopButton.RealaseEvent -= shopEvent;
 		gameButton.RealaseEvent   -= gameEvent;
 		scoresButton.RealaseEvent -= scoresEvent;
+		multiplayerButton.RealaseEvent -= multiplayerEvent;
 		settingsButton.RealaseEvent -= settingsEvent;
 		moreAppsButton.RealaseEvent -= moreAppEvent;
 		trackButton.RealaseEvent -= trackButtonEvent;

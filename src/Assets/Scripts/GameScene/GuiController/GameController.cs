@@ -287,6 +287,10 @@ public class GameController : MonoBehaviour
             else
             {
                 mpPopup.Result = ScoresController.MultiplayerResults;
+                MultiplayerResult mpResult = mpPopup.Result;
+                if (mpResult.MyScore > mpResult.OpponentScore) GameManager.Instance.GameState.WonGames++;
+                else if (mpResult.MyScore < mpResult.OpponentScore) GameManager.Instance.GameState.LostGames++;
+                GameManager.Instance.GameState.Save();
                 mpPopup.Show();
             }
         }
