@@ -274,6 +274,7 @@ namespace Host
                 else if (c is InputField f) note += " \"" + f.text + "\"";
                 else if (c is Slider s) note += " " + s.value.ToString(CultureInfo.InvariantCulture);
                 else if (c is Scrollbar b) note += " " + b.value.ToString(CultureInfo.InvariantCulture);
+                else if (c is AudioSource a) note += " " + a.volume.ToString("0.###", CultureInfo.InvariantCulture);
                 else if (c is SpriteRenderer r && r.sprite != null) note += " " + r.sprite.name + (r.color != Color.white ? " " + r.color : "");
                 else if (c is Image i) note += (i.sprite != null ? " " + i.sprite.name : "") + (i.color != Color.white ? " " + i.color : "");
                 PropertyInfo check = c.GetType().GetProperty("IsChecked");

@@ -76,9 +76,9 @@ namespace Host
 
             // the mode and song choice
             Put<ModeChoosePopup>("ModeChoose/ModeSongChoosePopup");
-            Put<Animation>("ModeChoose/ModeSongChoosePopup/ModeChoose/Background/light");
             foreach (string b in new[] { "CareerIcon", "LearnIcon", "FreeStyleIcon" })
                 Put<GUIButton>("ModeChoose/ModeSongChoosePopup/ModeChoose/" + b);
+            Put<Animation>("ModeChoose/ModeSongChoosePopup/ModeChoose/Background/light");
             Put<GUIButton>("ModeChoose/ModeSongChoosePopup/BackButton");
             Put<Text>("ModeChoose/ModeSongChoosePopup/SongChoose/Title");
             foreach (string l in new[] { "Easy", "Normal", "Hard" })
@@ -100,6 +100,7 @@ namespace Host
             Put<QuickMetronomeSetting>("SettingsPanel/Metronome");
             Put<OctavesName>("SettingsPanel/OctavesNameRow");
             Put<ComboBox>("SettingsPanel/OctavesNameRow/ComboBox");
+            Put<GUIButton>("SettingsPanel/OctavesNameRow/ComboBox/Item_1").gameObject.SetActive(false);
             Put<KeyboardVolume>("SettingsPanel/VolumeRow");
             Put<SettingsController>("SettingsPanel");
             Put<SpriteRenderer>("SongsPanel/Background");

@@ -39,6 +39,30 @@ namespace Piano.Tests
 		}
 
 		[Fact]
+		public void TheFirstModeTutorialPointsAtLearnCareerAndFreeStyleThenLetsAModeBeChosen()
+		{
+			Game game = GameStartTests.NewGame();
+			game.Start();
+			game.Run("scene GameScene");
+			string Lit() { return new[] { "Learn", "Career", "FreeStyle" }.Single(m => GameObject.Find(Popup + "ModeChoose/" + m + "Icon").GetComponent<SpriteRenderer>().sortingLayerName == "Tutorial"); }
+			Assert.Equal("Learn", Lit());
+			game.Run("tap TutorialController/Tutorial/Next");
+			Assert.Equal("Career", Lit());
+			game.Run("tap TutorialController/Tutorial/Previous");
+			Assert.Equal("Learn", Lit());
+			foreach (string m in new[] { "Career", "FreeStyle" })
+			{
+				game.Run("tap TutorialController/Tutorial/Next");
+				Assert.Equal(m, Lit());
+			}
+			game.Run("tap TutorialController/Tutorial/Next");
+			Assert.False(GameObject.Find("TutorialController/Tutorial").activeSelf);
+			game.Run("tap " + Popup + "ModeChoose/LearnIcon");
+			Assert.True(GameObject.Find(Popup + "SongChoose").activeSelf);
+			Clean(game);
+		}
+
+		[Fact]
 		public void LearnPlaysEachNoteOfTheMidiFileOnItsKeyAtItsTimeThenOpensTheMenu()
 		{
 			Game game = Open("Learn", "Easy", "Twinkle Twinkle Little Star");

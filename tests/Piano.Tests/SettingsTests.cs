@@ -50,6 +50,7 @@ namespace Piano.Tests
 
             game = OpenSettings(dir);
             global::Settings s = GameManager.Instance.GameSettings;
+            Assert.Equal((0.5f, 0.075f), (GameManager.Instance.Audio.GetAudioSource(Torvotor.Audio.AudioSourceNames.BackgroundAudioSource).volume, GameManager.Instance.Audio.GetAudioSource(Torvotor.Audio.AudioSourceNames.ButtonsAudioSource).volume));
             Assert.Equal(new object[] { 0.5f, 16, true, true, global::Settings.OctavesNames.Do_Re, false, false },
                 new object[] { s.GlobalVolume, s.keysLenghtOnScreen, s.IsAutoKeyboardResize, s.IsShowedOctaves, s.CurrentOctavesName, s.IsMusicOn, s.IsMetronomeOn });
             Assert.Equal("16", Text(Rows + "NumberOfKeys/CounterCanvas/Text"));

@@ -162,6 +162,11 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
+	void Start()
+	{
+		Piano.Settings.GlobalVolume.SetGlobalVolume(GameSettings.GlobalVolume);
+	}
+
 	public void SaveAll()
 	{
 		GameState.Save();
