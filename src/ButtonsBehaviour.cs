@@ -174,7 +174,7 @@ public class ButtonsBehaviour : MonoBehaviour
             if (object.ReferenceEquals(moreApps, null))
             {
                 moreApps = transform.Find("MoreApps").GetComponent<MenuButton>();
-                moreApps.NextButton = Shop;
+                moreApps.NextButton = Tracks;
                 moreApps.PreviousButton = Shop;
             }
             return moreApps;

@@ -93,6 +93,7 @@ public class MainMenuGUIController : MonoBehaviour {
         {
             AdMobManager.Instance.HideBanner();
         }
+        FullScreenAdvert.OnAdClicked -= campaigner_OnAdClicked;
         LoadingSceneController.OnCloseSceneEvent -= LoadingSceneController_OnCloseSceneEvent;
     }
 

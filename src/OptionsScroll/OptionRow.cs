@@ -53,13 +53,13 @@ public class OptionRow : MonoBehaviour
             Debug.Log(type);
             if(!Equals(fieldType, value))
             {
-                Destroy(field.GetComponent(type));
+                foreach (Transform old in field.transform) Destroy(old.gameObject);
 
                 fieldType = value;
 
-                GUICheckBox checkbox = Instantiate(Resources.Load<GUICheckBox>("Prefabs/GUI/Checkbox"));
-                checkbox.transform.parent = field.transform;
-                checkbox.transform.localPosition = new Vector2(0, 0);
+                Component control = value == FieldTypes.CHECKBOX ? (Component)Instantiate(Resources.Load<GUICheckBox>("Prefabs/GUI/Checkbox")) : Instantiate(Resources.Load<PianoGUICounter>("Prefabs/GUI/Counter"));
+                control.transform.parent = field.transform;
+                control.transform.localPosition = new Vector2(0, 0);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,39 @@ namespace Piano.Tests
             game.Frames(1.5f);
             Assert.Equal("MainMenuScene", game.Scene);
             Assert.True(Centred("Tracks") && !Centred("Game"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void TheTutorialTurnsItsDescriptionWithAPointerThatPointsDown()
+        {
+            Game game = GameStartTests.NewGame();
+            game.Start();
+            Transform description = GameObject.Find("TutorialController/Tutorial/Pointer/Canvas/Description").transform;
+            Assert.Equal(DrawPointer.Direction.LEFT_BOTTOM, GameObject.Find("TutorialController/Tutorial/Pointer").GetComponent<DrawPointer>().DrawDirection);
+            Assert.Equal(270f, description.eulerAngles.z, 3);
+            Assert.Equal(1f, description.up.x, 3);
+        }
+
+        [Fact]
+        public void TheButtonBarStaysACircleWhenScrolledPastMoreAppsAndBackAndSizesItsParticles()
+        {
+            Game game = Menu();
+            string[] items = { "Shop", "MoreApps", "Tracks", "Game", "Scores", "Multiplayer", "Settings" };
+            for (int i = 0; i < items.Length; i++)
+                GameObject.Find("Menu/Bar/" + items[i]).transform.localPosition = new Vector3(7 * (i - 3), 0, -10);
+            foreach (string dx in new[] { "-5", "-5", "-5", "5", "5", "5" })
+            {
+                game.Run("pan Menu/Bar " + dx + " 0");
+                game.Run("wait 8");
+                float[] xs = items.Select(i => GameObject.Find("Menu/Bar/" + i).transform.position.x).OrderBy(x => x).ToArray();
+                for (int i = 1; i < xs.Length; i++) Assert.Equal(7f, xs[i] - xs[i - 1], 2);
+                Assert.True(xs[0] <= -14f && xs[6] >= 14f, string.Join(" ", xs));
+            }
+
+            Transform button = GameObject.Find("Menu/Bar/Game").transform;
+            Assert.Equal(3.3f * button.localScale.x / (1f - button.GetComponent<MenuButton>().minScale.x),
+                GameObject.Find("Menu/Bar/Game/Particles/Particle/Ripple").GetComponent<ParticleSystem>().startSize, 3);
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using Host;
+using TouchScript;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -45,6 +46,25 @@ namespace Piano.Tests
 			game.Run("key Escape");
 			Assert.Equal("MainMenuScene", game.Scene);
 			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TwoQuickListChoicesSettleTheButtonsWhereTheSecondPutsThem()
+		{
+			Game game = Tracks();
+			GameObject.Find(Lists + "Easy").transform.localPosition = new Vector3(0, 1, 0);
+			game.Run("tap " + Lists + "Hard");
+			game.Run("tap " + Lists + "Easy");
+			foreach (string list in new[] { "Hard", "Easy" })
+			{
+				TouchInput.Press(GameObject.Find(Lists + list));
+				game.Frames(Time.Step);
+				TouchInput.Release(GameObject.Find(Lists + list));
+				game.Frames(Time.Step);
+			}
+			game.Run("wait 2");
+			Assert.Equal(-1.9f, GameObject.Find(Lists + "Normal").transform.localPosition.y, 3);
+			Assert.Equal(-2.9f, GameObject.Find(Lists + "Hard").transform.localPosition.y, 3);
 		}
 
 		[Fact]

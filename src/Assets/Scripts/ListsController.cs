@@ -284,6 +284,7 @@ public class ListsController : MonoBehaviour
 	private void changeListsPosition (int number)
 	{
 		if (lastClicked != number) {
+			StopAllCoroutines ();
 			for (int k = 0; k < listOfLists.Count; k++) {
 				listOfLists [k].DisableList ();
 			}

@@ -29,17 +29,17 @@ public class MenuParticlesScaler : MonoBehaviour
 		}
 	}
 	
-	private Vector3 menuButtonMinScale;
+	private Vector3? menuButtonMinScale;
 	
 	private Vector3 MenuButtonMinScale
 	{
 		get
 		{
-			if(object.ReferenceEquals(menuButtonMinScale, null))
+			if(!menuButtonMinScale.HasValue)
 			{
 				menuButtonMinScale = transform.parent.GetComponent<MenuButton>().minScale;
 			}
-			return menuButtonMinScale;
+			return menuButtonMinScale.Value;
 		}
 	}
 	
@@ -51,7 +51,7 @@ public class MenuParticlesScaler : MonoBehaviour
 	{
 		get
 		{
-			return transform.parent.localScale.x / (1f - menuButtonMinScale.x);
+			return transform.parent.localScale.x / (1f - MenuButtonMinScale.x);
 		}
 	}
 	

@@ -267,6 +267,9 @@ public class TracksSceneGUIController : MonoBehaviour
     {
         if (this.lastClicked != number)
         {
+            // stop the buttons' moves still running from an earlier choice
+            StopAllCoroutines();
+
             // turn off all lists
             for (int i = 0; i <= 2; i++)
             {

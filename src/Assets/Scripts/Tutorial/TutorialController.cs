@@ -427,7 +427,7 @@ public class TutorialController : MonoBehaviour
 
                 scale.x = -Mathf.Abs(scale.x);
                 scale.y = 1;
-                rotation.z = 0;
+                rotation = Quaternion.Euler(0, 0, 0);
                 localPosition.x = 0;
                 Description.alignment = TextAnchor.UpperCenter;
 
@@ -437,7 +437,7 @@ public class TutorialController : MonoBehaviour
 
                 scale.x = Mathf.Abs(scale.x);
                 scale.y = 1;
-                rotation.z = 0;
+                rotation = Quaternion.Euler(0, 0, 0);
                 localPosition.x = 0;
                 Description.alignment = TextAnchor.UpperCenter;
 
@@ -446,7 +446,7 @@ public class TutorialController : MonoBehaviour
 
                 scale.x = -Mathf.Abs(scale.x);
                 scale.y = 1;
-                rotation.z = -90f;
+                rotation = Quaternion.Euler(0, 0, -90f);
                 localPosition.x = -100;
                 Description.alignment = TextAnchor.LowerCenter;
 
@@ -456,7 +456,7 @@ public class TutorialController : MonoBehaviour
 
                 scale.x = -1;
                 scale.y = -1;
-                rotation.z = -90f;
+                rotation = Quaternion.Euler(0, 0, -90f);
                 localPosition.x = -40;
                 localPosition.y = -70;
                 Description.alignment = TextAnchor.LowerCenter;
@@ -673,7 +673,7 @@ public class TutorialController : MonoBehaviour
             {
                 direction = DrawPointer.Direction.LEFT_BOTTOM;
                 x = objX;
-                y = objY + width + differension;
+                y = objY + height + differension;
             }
             else if (objX <= 0 && objY >= 0)
             {

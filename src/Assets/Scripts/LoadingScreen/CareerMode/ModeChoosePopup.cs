@@ -169,6 +169,7 @@ public class ModeChoosePopup : MonoBehaviour
     private void LightAnimation(GameObject gameObject, Vector2 position)
     {
         lightAnimation.Stop();
+        if (lightCorountine != null) StopCoroutine(lightCorountine);
         lightCorountine = SmoothDampObjectToYPosition(gameObject, position, 0.1f);
         StartCoroutine(lightCorountine);
     }

@@ -96,7 +96,7 @@ public class ObjectPooler : MonoBehaviour
     {
         GameObject obj = (GameObject)Instantiate(pooledObject);
 
-        obj.transform.parent = pooler.transform;
+        obj.transform.parent = transform;
         obj.gameObject.SetActive(activateObject);
         pooledObjects.Add(obj);
 

@@ -35,8 +35,8 @@ namespace Torvotor.Utils
         void Start()
         {
             renderer.sprite = Sprite.Create(renderer.sprite.texture, renderer.sprite.rect, Pivot);
-            Vector3 toPosition = new Vector3(CameraDisplay2D.HalfWidth - VerticalMargin,
-                                                CameraDisplay2D.Height - HorizontalMargin, 10);
+            Vector3 toPosition = new Vector3(Vertical == VerticalEdge.LEFT ? VerticalMargin - CameraDisplay2D.HalfWidth : Vertical == VerticalEdge.RIGHT ? CameraDisplay2D.HalfWidth - VerticalMargin : Vertical == VerticalEdge.CENTER ? 0 : transform.position.x,
+                                                Horizontal == HorizontalEdge.BOTTOM ? HorizontalMargin - CameraDisplay2D.Height : Horizontal == HorizontalEdge.TOP ? CameraDisplay2D.Height - HorizontalMargin : Horizontal == HorizontalEdge.CENTER ? 0 : transform.position.y, 10);
             
             transform.position = toPosition;
         }

@@ -160,7 +160,7 @@ public class SongPanelManager : MonoBehaviour {
 		}
 		
 		public Song getSong () {
-			return songRow.GetComponent<SongRowController> ().Song;
+			return ReferenceEquals (songRow, null) ? null : songRow.GetComponent<SongRowController> ().Song;
 		}
 	}
 }
