@@ -24,6 +24,7 @@ namespace Piano.Tests
             string all = string.Join("\n", game.Lines);
             Assert.Contains("Platform ready:True", game.Lines);
             Assert.Contains("name: Player\nid: g0001\nrank: 1\npoints: 500", all);
+            Assert.Contains("\nrange: 100\n", all);
             Assert.Contains("[text] Message: HOST", game.Lines);
             Assert.Contains("[peer<-] WIADOMOSC OBY DOSZLA", game.Lines);
             Assert.Contains("[text] Message: {\"signalType\":\"ready\",\"action\":\"ready\"}", game.Lines);

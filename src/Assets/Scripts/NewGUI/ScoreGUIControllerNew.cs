@@ -71,6 +71,7 @@ public class ScoreGUIControllerNew : MonoBehaviour
 	private bool isRankingLoading;
 	private bool isAchievementCanceled;
 	private bool isAchievementLoading;
+	private IEnumerator hidingMainPanel;
 
 	private RankListFullScreenPopup StatisticsPopup
 	{
@@ -296,6 +297,7 @@ public class ScoreGUIControllerNew : MonoBehaviour
 				hideRankingPopup();
 				break;
 			case PANELS.WAITING:
+				StopCoroutine(hidingMainPanel);
 				showDefaultPanel();
 				break;
 		}
@@ -324,6 +326,7 @@ public class ScoreGUIControllerNew : MonoBehaviour
 		if(!isDataListener)
 		{
 			isDataListener = true;
+			receivedData = false;
 			StartCoroutine(dataListener());
 		}
 	}
@@ -352,7 +355,8 @@ public class ScoreGUIControllerNew : MonoBehaviour
 
 	private void showPanel(Action action)
 	{
-		StartCoroutine(hideMainPanel(action));
+		hidingMainPanel = hideMainPanel(action);
+		StartCoroutine(hidingMainPanel);
 		currentPanel = PANELS.WAITING;
 	}
 
@@ -800,6 +804,7 @@ public class ScoreGUIControllerNew : MonoBehaviour
 	{
 		yield return new WaitForSeconds(30);
 
+		isDataListener = false;
 		if(!receivedData)
 		{
 			preloader.IsActive = false;
@@ -856,7 +861,7 @@ public class ScoreGUIControllerNew : MonoBehaviour
 		GameManager.Instance.GameState.UnlockedAchievements = unlockedCount;
 		
 		isAchievementsLoaded = true;
-		isAchievementLoading = true;
+		isAchievementLoading = false;
 
 		preloader.IsActive = false;
 

@@ -21,6 +21,7 @@ namespace Torvotor.Games {
         public GPLeaderboard(string leaderBoardId, int range = 100, PlayerScope players = PlayerScope.ALL, TimeScope time = TimeScope.ALLTIME) {
             this.id = leaderBoardId;
             this.range = range;
+            this.Range = range;
             this.players = players;
             this.time = time;
         }
@@ -53,7 +54,7 @@ namespace Torvotor.Games {
         }
 
         public void LoadLeaderboard () {
-            AndroidGameCenter.RetrieveScores(id, time.ToString(), players.ToString(), 5);
+            AndroidGameCenter.RetrieveScores(id, time.ToString(), players.ToString(), range);
         }
 
         public void SendScore (float score) {

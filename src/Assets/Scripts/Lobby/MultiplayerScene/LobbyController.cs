@@ -316,6 +316,7 @@ public class LobbyController : MonoBehaviour {
 		{
 			onRoomConnected (PlayerStatus.GUEST);
 			gameType = ConnectType.INVITEFRIEND;
+			GamePlatform.Instance.Match.OnRoomConnected = onRoomConnected;
 		}
 		else
 		{
