@@ -155,5 +155,27 @@ namespace Piano.Tests
 			Assert.Equal("MainMenuScene", game.Scene);
 			Clean(game);
 		}
+
+		[Fact]
+		public void TheMiniKeyboardShrunkIntoANarrowBarKeepsItsWindowOnIt()
+		{
+			Game game = GameStartTests.NewGame();
+			game.Start();
+			GameManager.Instance.GameSettings.GSModeChooseTutorial = GameManager.Instance.GameSettings.GSMainGameTutorial = false;
+			game.Run("scene GameScene");
+			const string Nav = "UI/Bars/keyboardNavigation/";
+			GameObject.Find(Nav + "forward2").transform.position = new Vector3(3, 0, 0);
+			GameObject.Find(Nav + "backward2").transform.position = new Vector3(-3, 0, 0);
+			game.Run("tap " + Popup + "ModeChoose/FreeStyleIcon");
+			game.Run("wait 2");
+			MiniKeyboardGenerator mini = Find<MiniKeyboardGenerator>();
+			Assert.True(mini.transform.localScale.x < 1);
+			float half = mini.MidMask.GetComponent<SpriteRenderer>().bounds.size.x / 2;
+			game.Run("pan " + Nav + "MiniPiano/MiniKeyboard 20 0");
+			Assert.Equal(mini.RightMask.position.x, mini.MidMask.position.x + half, 3);
+			game.Run("pan " + Nav + "MiniPiano/MiniKeyboard -40 0");
+			Assert.Equal(mini.LeftMask.position.x, mini.MidMask.position.x - half, 3);
+			Clean(game);
+		}
 	}
 }

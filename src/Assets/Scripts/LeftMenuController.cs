@@ -150,7 +150,7 @@ public class LeftMenuController : MonoBehaviour
 
         folderButton.RealaseEvent += folderEvent;
         stopButton.RealaseEvent += stopEvent;
-        stopButton.RealaseEvent += stopEvent;
+        recordButton.RealaseEvent += stopEvent;
         playButton.RealaseEvent += playEvent;
         settingsButton.RealaseEvent += settingsEvent;
         shopButton.RealaseEvent += shopEvent;

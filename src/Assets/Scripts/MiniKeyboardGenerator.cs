@@ -115,6 +115,9 @@ public class MiniKeyboardGenerator : MonoBehaviour
             float scale = freeSpace / keyboardWidth;
             transform.localScale = new Vector3(scale, 1, 1);
             transform.position = new Vector3((-keyboardWidth * scale)/2.0f, transform.position.y);
+            leftMargin = LeftMask.transform.position.x + MidMask.GetComponent<SpriteRenderer>().bounds.size.x / 2.0f;
+            rightMargin = RightMask.transform.position.x - MidMask.GetComponent<SpriteRenderer>().bounds.size.x / 2.0f;
+            sourceSizeMask *= scale;
         }
     }
 

@@ -104,6 +104,9 @@ public class MyScoreController : MonoBehaviour {
 
 	#region Private methods
 	private void init(){
+		if (counting) {
+			StopCoroutine (countCoroutine);
+		}
 		if (currentValue == destinationValue) {
 			counting=false;
 		}else if(currentValue < destinationValue){

@@ -3,6 +3,7 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
+        internal AudioClip() { }
         public float length { get { return 1f; } }
     }
 

@@ -92,7 +92,7 @@ namespace Torvotor.Audio
 				sounds = new Sound[names.Length];
 				for (int i = 0; i < names.Length; i++)
 				{
-					sounds[i] = new Sound { soundName = (SoundNames)names.GetValue(i), audioClip = new AudioClip { name = names.GetValue(i).ToString() } };
+					sounds[i] = new Sound { soundName = (SoundNames)names.GetValue(i), audioClip = Resources.Load<AudioClip>("Sounds/" + names.GetValue(i)) };
 				}
 			}
 			return Array.Find(sounds, s => s.soundName == soundName).audioClip;

@@ -39,6 +39,8 @@ namespace Torvotor.GUI
 			GetComponent<PressGesture>().Pressed -= OnPressed;
 			GetComponent<ReleaseGesture>().Released -= OnReleased;
 			GetComponent<PanGesture>().Panned -= OnPanned;
+			if (waitForLongPress != null)
+				StopCoroutine(waitForLongPress);
 			waitForLongPress = null;
 		}
 

@@ -67,7 +67,7 @@ namespace Torvotor.Midi
 					GameObject go = new GameObject("WaitingLoop");
 					go.transform.SetParent(transform, false);
 					loopSource = go.AddComponent<AudioSource>();
-					loopSource.clip = new AudioClip { name = "Loop" };
+					loopSource.clip = Resources.Load<AudioClip>("Sounds/Loop");
 					loopSource.loop = true;
 				}
 				return loopSource;
@@ -158,7 +158,7 @@ namespace Torvotor.Midi
 				GameObject go = new GameObject(NOTE_NAMES[note % 12] + (note / 12));
 				go.transform.SetParent(transform, false);
 				source = go.AddComponent<AudioSource>();
-				source.clip = new AudioClip { name = "Piano" };
+				source.clip = Resources.Load<AudioClip>("Sounds/Piano");
 				noteSources[note] = source;
 			}
 			return source;

@@ -582,7 +582,7 @@ public class MetronomeGUIController : MonoBehaviour
 			playCheeckBox.IsChecked = false;
 
 		isPlaying = true;
-		StopCoroutine(Tick());
+		StopCoroutine("Tick");
 		startTime = (float)AudioSettings.dspTime;
 		nextTime = (float)AudioSettings.dspTime;
 		interval = 60f / tempo;
@@ -633,7 +633,7 @@ public class MetronomeGUIController : MonoBehaviour
 				beatsCounter++;
 			}
 			nextTime += interval;
-			StartCoroutine(Tick());
+			StartCoroutine("Tick");
 		}
 	}
 
@@ -643,7 +643,7 @@ public class MetronomeGUIController : MonoBehaviour
 			&& !ReferenceEquals(GameManager.Instance.ChoosenSong, null))
 		{	
 			metrumDown = GameManager.Instance.ChoosenSong.MidiFile.Denominator;
-            metrumUp = GameManager.Instance.ChoosenSong.MidiFile.Numerator - 1;
+            metrumUp = GameManager.Instance.ChoosenSong.MidiFile.Numerator < 6 ? GameManager.Instance.ChoosenSong.MidiFile.Numerator - 1 : 6;
 			metrumCounter = metrumUp;
 			MetrumSwitch(metrumCounter);
 
@@ -1001,8 +1001,8 @@ public class MetronomeGUIController : MonoBehaviour
 	{
 		if(isPlaying)
 		{
-			StopCoroutine(IntervalPlay());
-			StopCoroutine(Tick());
+			StopCoroutine("IntervalPlay");
+			StopCoroutine("Tick");
 
 			for(i=0; i < audioTab.Length; i++)
 				audioManager.Stop(audioTab[i]);
@@ -1011,7 +1011,7 @@ public class MetronomeGUIController : MonoBehaviour
 			clickTwo = 0;
 			delay = 0;
 			if(opoznienie)
-				StartCoroutine(IntervalPlay());
+				StartCoroutine("IntervalPlay");
 			else
 				Play(false);
 		}

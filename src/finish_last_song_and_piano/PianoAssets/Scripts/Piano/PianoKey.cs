@@ -203,7 +203,7 @@ public class PianoKey : MonoBehaviour {
 		}
 		renderer.color = blue;
 		StopCoroutine("stopBullet");
-		StartCoroutine(stopBullet(bullet));
+		StartCoroutine("stopBullet", bullet);
 		bullet.OnDestinationPosition -= this.onBulletHit;
 		bullet.OnDestinationPosition = null;
 	}

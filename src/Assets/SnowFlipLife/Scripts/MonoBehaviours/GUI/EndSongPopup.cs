@@ -125,10 +125,11 @@ public class EndSongPopup : MonoBehaviour
         couNumber3 = true;
         couNumber2 = true;
         couNumber1 = true;
-        int targetNumber1 = score % 10;
-        int targetNumber2 = (score % 100) / 10;
-        int targetNumber3 = (score % 1000) / 100;
-        int targetNumber4 = (score % 10000) / 1000;
+        int shownScore = Mathf.Min(score, 9999);
+        int targetNumber1 = shownScore % 10;
+        int targetNumber2 = (shownScore % 100) / 10;
+        int targetNumber3 = (shownScore % 1000) / 100;
+        int targetNumber4 = (shownScore % 10000) / 1000;
         StartCoroutine(OnlyNumberAnimation(targetNumber1, targetNumber2, targetNumber3, targetNumber4));
     }
     //------------------------------------------------------------------------
@@ -343,7 +344,7 @@ public class EndSongPopup : MonoBehaviour
     {
 		float time = 0f;
 		while (time < waitTime) {
-			time += Time.fixedDeltaTime;
+			time += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
         couNumber4 = false;
@@ -356,7 +357,7 @@ public class EndSongPopup : MonoBehaviour
     {
 		float time = 0f;
 		while (time < waitTime) {
-			time += Time.fixedDeltaTime;
+			time += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
         couNumber3 = false;
@@ -369,7 +370,7 @@ public class EndSongPopup : MonoBehaviour
     {
 		float time = 0f;
 		while (time < waitTime) {
-			time += Time.fixedDeltaTime;
+			time += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
         couNumber2 = false;
@@ -382,7 +383,7 @@ public class EndSongPopup : MonoBehaviour
     {
 		float time = 0f;
 		while (time < waitTime) {
-			time += Time.fixedDeltaTime;
+			time += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
         couNumber1 = false;

@@ -42,7 +42,7 @@ public class SongNameGS : MonoBehaviour {
 
 	public void SetTime(float time) {
 		counter = (int)time;
-		Time.text = "0" + counter / 60 + ":" + (counter % 60).ToString ("D" + 2);
+		Time.text = (counter / 60).ToString ("D" + 2) + ":" + (counter % 60).ToString ("D" + 2);
 	}
 
 	// Use this for initialization
