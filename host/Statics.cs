@@ -50,11 +50,13 @@ namespace Host
                 {
                     d.Item1.Clear();
                     foreach (DictionaryEntry e in d.Item2) d.Item1.Add(e.Key, e.Value);
+                    if (!s.Item1.IsInitOnly) s.Item1.SetValue(null, d.Item1);
                 }
                 else if (s.Item2 is Tuple<IList, ArrayList> l)
                 {
                     l.Item1.Clear();
                     foreach (object item in l.Item2) l.Item1.Add(item);
+                    if (!s.Item1.IsInitOnly) s.Item1.SetValue(null, l.Item1);
                 }
                 else s.Item1.SetValue(null, s.Item2);
             }

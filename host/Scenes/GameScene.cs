@@ -43,7 +43,7 @@ namespace Host
             Put<BoxCollider2D>("UI/Bars/keyboardNavigation/MiniPiano/MiniKeyboard");
             Put<PanGesture>("UI/Bars/keyboardNavigation/MiniPiano/MiniKeyboard");
             Put<MiniKeyboardBehaviour>("UI/Bars/keyboardNavigation/MiniPiano/MiniKeyboard");
-            // the left menu
+            // the left menu (GetComponent on a scene object adds the component it lacks: each item gets its GUIButton, as the NextButton below)
             Put<SpriteRenderer>("UI/Bars/leftMenu/Background");
             foreach (string b in new[] { "folder", "play", "stop", "rec", "shop", "settings" })
                 Put<Animation>("UI/Bars/leftMenu/" + b).GetComponent<GUIButton>();
