@@ -108,9 +108,9 @@ public class MiniIconsBehaviour : MonoBehaviour
 
 	}
 
-	private void addGameObjectToDictionary(MiniIconController gameObject)
+	private void addGameObjectToDictionary(MiniIconController icon)
 	{
-		miniIcons.Add(gameObject.name, gameObject);
+		miniIcons.Add(icon.name, icon);
 	}
 	#endregion
 }

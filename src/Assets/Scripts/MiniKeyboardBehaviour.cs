@@ -78,7 +78,7 @@ public class MiniKeyboardBehaviour : MonoBehaviour
 
     #region Move Methods
 
-    public void moveMidPanelTo(float position, float step = 0.2f)
+    public void moveMidPanelTo(float position, float time = defaultTime)
     {
         StopAllCoroutines();
         float calculatedPosition;
@@ -104,7 +104,7 @@ public class MiniKeyboardBehaviour : MonoBehaviour
         {
             calculatedPosition = destinationMovePosition = position;
         }
-        StartCoroutine(moveMidMaskToPosition(calculatedPosition, step));
+        StartCoroutine(moveMidMaskToPosition(calculatedPosition, time));
     }
 
     public void changePosition(float distance, float time)

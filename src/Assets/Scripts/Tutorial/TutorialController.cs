@@ -89,8 +89,8 @@ public class TutorialController : MonoBehaviour
                     }
                 }
 
-                TouchScript.Gestures.ReleaseGesture[] releaseFGestures = gameobject.GetComponentsInChildren<TouchScript.Gestures.ReleaseGesture>();
-                foreach (var releaseGesture in releaseFGestures)
+                TouchScript.Gestures.ReleaseGesture[] releaseGestures = gameobject.GetComponentsInChildren<TouchScript.Gestures.ReleaseGesture>();
+                foreach (var releaseGesture in releaseGestures)
                 {
                     if (!clickable)
                     {

@@ -266,11 +266,11 @@ public class GameController : MonoBehaviour
                     SongManager.SetSongAsPlayed(player.Song);
                     Result result = new Result(player.Song.Helper.SongName, (int)player.TotalTime, ScoresController.MyScore, maxResults);
                     result.Correctness = (int)ScoresController.Correctness;
-                    Analytics.TypeOfEvent income = Analytics.TypeOfEvent.LessonCompleted;
+                    Analytics.TypeOfEvent typeOfEvent = Analytics.TypeOfEvent.LessonCompleted;
                     Dictionary<string, object> parameters = new Dictionary<string, object>();
                     parameters.Add("Name", player.Song.Helper.SongName);
                     parameters.Add("Points", ScoresController.MyScore);
-                    Analytics.SendEvent(income, parameters);
+                    Analytics.SendEvent(typeOfEvent, parameters);
 
                     GameManager.Instance.Result = result;
                     GameManager.Instance.GameState.RankPoints += ScoresController.MyScore;

@@ -170,7 +170,7 @@ public class ModeChoosePopup : MonoBehaviour
     {
         lightAnimation.Stop();
         if (lightCorountine != null) StopCoroutine(lightCorountine);
-        lightCorountine = SmoothDampObjectToYPosition(gameObject, position, 0.1f);
+        lightCorountine = SmoothDampObjectToXPosition(gameObject, position, 0.1f);
         StartCoroutine(lightCorountine);
     }
     #endregion
@@ -221,7 +221,7 @@ public class ModeChoosePopup : MonoBehaviour
     }
 
     private float xVelocity;
-    private IEnumerator SmoothDampObjectToYPosition(GameObject gameObject, Vector2 toPosition, float time = 0.1f)
+    private IEnumerator SmoothDampObjectToXPosition(GameObject gameObject, Vector2 toPosition, float time = 0.1f)
     {
         yield return 0;
         float smoothTime = time;
@@ -240,7 +240,7 @@ public class ModeChoosePopup : MonoBehaviour
 
         if (Mathf.Abs(differenceX) >= 0.0001f)
         {
-            lightCorountine = SmoothDampObjectToYPosition(gameObject, toPosition, 0.1f);
+            lightCorountine = SmoothDampObjectToXPosition(gameObject, toPosition, 0.1f);
             StartCoroutine(lightCorountine);
         }
     }

@@ -25,13 +25,10 @@ public class SimpleMessage
 	
 	public SimpleMessage(string json)
 	{
-		JSONNode test = JSON.Parse (json);
+		JSONNode message = JSON.Parse (json);
 
-		string signalType = test [_signalType];
-		string action = test [_action];
-
-		this.action = action;
-		this.signalType = signalType;
+		this.action = message [_action];
+		this.signalType = message [_signalType];
 	}
 
 	public string SignalType

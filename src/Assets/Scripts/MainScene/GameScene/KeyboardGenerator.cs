@@ -89,10 +89,10 @@ public class KeyboardGenerator : MonoBehaviour
 
         for (int i = startNote; i <= endNote; i++)
         {
-            int init = i % noteInOctave;
+            int note = i % noteInOctave;
             float localKeyWidth = 0;
             PianoKey pianoKey;
-            if (init == 1 || init == 3 || init == 6 || init == 8 || init == 10)
+            if (note == 1 || note == 3 || note == 6 || note == 8 || note == 10)
             {
                 pianoKey = Instantiate<BlackPianoKey>(Resources.Load<BlackPianoKey>("Prefabs/BlackPianoKey"));
                 pianoKey.transform.localPosition = new Vector2(keyWidth / 2 + (whiteKeysCount - 1) * keyWidth, pianoKey.transform.localPosition.y);
