@@ -36,7 +36,7 @@ public class ObjectPooler : MonoBehaviour
         pooledObjects = new List<GameObject>();
         for (int i = 0; i < pooledAmount; i++)
         {
-            var obj = CreateObject();
+            CreateObject();
 
         }
 
@@ -94,7 +94,7 @@ public class ObjectPooler : MonoBehaviour
 
     GameObject CreateObject(bool activateObject = false)
     {
-        GameObject obj = (GameObject)Instantiate(pooledObject);
+        GameObject obj = Instantiate(pooledObject);
 
         obj.transform.parent = transform;
         obj.gameObject.SetActive(activateObject);

@@ -120,9 +120,9 @@ public class WhitePianoKey : PianoKey
         rgb[2] = Blue == 0 ? 0 : (int)Mathf.Round(INTENSIVITY_MAX * Mathf.Pow(Blue * factor, GAMMA));
 
 
-        float lastValueAlpha = 1.1944444f - ((float)NoteMidiValue / 108.0f);
+        float lastValueAlpha = 1.1944444f - (NoteMidiValue / 108.0f);
 
-        Color color = new Color((float)rgb[0] / INTENSIVITY_MAX, (float)rgb[1] / INTENSIVITY_MAX, (float)rgb[2] / INTENSIVITY_MAX, lastValueAlpha);
+        Color color = new Color(rgb[0] / INTENSIVITY_MAX, rgb[1] / INTENSIVITY_MAX, rgb[2] / INTENSIVITY_MAX, lastValueAlpha);
 
 
         return color;

@@ -210,7 +210,7 @@ public class ShopGUIController : MonoBehaviour
             if(shopItem != null)
             {
                     
-                listElement = Instantiate(Resources.Load<ShopListElement>("Prefabs/ShopScene/ShopListElement")) as ShopListElement;
+                listElement = Instantiate(Resources.Load<ShopListElement>("Prefabs/ShopScene/ShopListElement"));
                 listElement.Title = item.name;
                 listElement.Image = shopItem.Icon;
                 listElement.ButtonImage = shopItem.Icon;
@@ -231,7 +231,7 @@ public class ShopGUIController : MonoBehaviour
             ShopListElement[] tuneList = horizontalList.transform.GetChild(0).GetComponentsInChildren<ShopListElement>();
                
             for(int i=0; i<tuneList.Length; i++) {
-                listElement = Instantiate(tuneList[i]) as ShopListElement;
+                listElement = Instantiate(tuneList[i]);
                 listElement.Image = tuneList[i].Image;
                 listElement.ButtonImage = tuneList[i].ButtonImage;
                 listElement.Title = tuneList[i].Title;
@@ -250,7 +250,7 @@ public class ShopGUIController : MonoBehaviour
         }
 
         for(int i=0; i<songsPacksManager.songsPack.Length; i++) {
-            listElement = Instantiate(Resources.Load<ShopListElement>("Prefabs/ShopScene/ShopListElement")) as ShopListElement;
+            listElement = Instantiate(Resources.Load<ShopListElement>("Prefabs/ShopScene/ShopListElement"));
             listElement.Title = songsPacksManager.songsPack[i].name;
             listElement.Image = songsPacksManager.songsPack[i].icon;
             listElement.ButtonImage = songsPacksManager.songsPack[i].icon;
@@ -274,7 +274,7 @@ public class ShopGUIController : MonoBehaviour
             ShopListElement[] tuneList = songHorizontalList.transform.GetChild(0).GetComponentsInChildren<ShopListElement>();
                
             for(int i=0; i<tuneList.Length; i++) {
-                listElement = Instantiate(tuneList[i]) as ShopListElement;
+                listElement = Instantiate(tuneList[i]);
                 listElement.Image = tuneList[i].Image;
                 listElement.ButtonImage = tuneList[i].ButtonImage;
                 listElement.Title = tuneList[i].Title;

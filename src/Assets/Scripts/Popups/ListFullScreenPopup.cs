@@ -202,8 +202,7 @@ public abstract class ListFullScreenPopup : FullScreenPupup {
     }
 
     protected void setSliderValue() {
-        float val = (1 - List.ListPositionY / List.ListHeightWithJumpValue);  
-        Slider.value = val;       
+        Slider.value = 1 - List.ListPositionY / List.ListHeightWithJumpValue;       
     }
     
     protected void restartListPositionListener () {

@@ -224,19 +224,13 @@ public class ModeChoosePopup : MonoBehaviour
     private IEnumerator SmoothDampObjectToXPosition(GameObject gameObject, Vector2 toPosition, float time = 0.1f)
     {
         yield return 0;
-        float smoothTime = time;
-        float targetPositionY = -1f;
-
         float targetPositionX = toPosition.x;
-        targetPositionY = toPosition.y;
 
-        float newPositionX = Mathf.SmoothDamp(gameObject.transform.position.x, targetPositionX, ref xVelocity, smoothTime);
+        float newPositionX = Mathf.SmoothDamp(gameObject.transform.position.x, targetPositionX, ref xVelocity, time);
 
         gameObject.transform.position = new Vector3(newPositionX, gameObject.transform.position.y, gameObject.transform.position.z);
         
-        float differenceX = .0f;
-
-        differenceX = gameObject.transform.position.x - targetPositionX;
+        float differenceX = gameObject.transform.position.x - targetPositionX;
 
         if (Mathf.Abs(differenceX) >= 0.0001f)
         {

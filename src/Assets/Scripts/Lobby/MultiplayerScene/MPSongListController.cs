@@ -112,7 +112,7 @@ public class MPSongListController : MonoBehaviour {
 		{
 			if(song.Price == 0)
 			{
-				SongRowController row = Instantiate (Resources.Load<SongRowController>(PATH)) as SongRowController;
+				SongRowController row = Instantiate (Resources.Load<SongRowController>(PATH));
 				List.AddElementToList (row.transform);
 				row.Song = new Song (song);
 				row.transform.localScale = new Vector3 (1f, 1f, 1f);
