@@ -126,7 +126,7 @@ public class BulletPool : MonoBehaviour
 					}	
 				}
 				if (diff != 0) {
-					MKeyboard.changePosition (diff, 2.8f);
+					MKeyboard.changePosition (diff, Constants.Others.MOVE_KEYBOARD_TIME);
 				}
 				break;
 			}

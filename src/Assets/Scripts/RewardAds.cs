@@ -85,7 +85,7 @@ public class RewardAds : MonoBehaviour
 		showInfo("You got " + Constants.Others.DAILY_REWARD + " notes!");
 	}
 
-	/// <summary>Lists the maker's apps, each with a Get button that opens its store page.</summary>
+	/// <summary>Lists our other apps, each with a Get button that opens its store page.</summary>
 	private void OtherApps_RealaseEvent(object sender, EventArgs e)
 	{
 		NewAppPopup popup = FindObjectOfType<NewAppPopup>();

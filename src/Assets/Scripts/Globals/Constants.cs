@@ -4,7 +4,7 @@ using System.Linq;
 public class Constants {
 
 	/// <summary>
-	/// Okreœla czy to jest wersja PRO
+	/// Określa czy to jest wersja PRO
 	/// </summary>
 	public const bool IS_PRO = false;
 	/// <summary>
@@ -16,12 +16,12 @@ public class Constants {
 	public class Ads
 	{
         /// <summary>
-        /// Nazwa reklamy video z nagrod¹ 
+        /// Nazwa reklamy video z nagrodą 
         /// </summary>
         public const string REWARDED_ADS_ID = "rewardedVideo";
 
         /// <summary>
-        /// Domyœlna nazwa reklamy video (bez nagrody)
+        /// Domyślna nazwa reklamy video (bez nagrody)
         /// </summary>
         public const string DEFAULT_ADS_ID = "video";
 
@@ -46,17 +46,17 @@ public class Constants {
 	public class Others
 	{
 		/// <summary>
-		/// Czas poruszania klawiatury na pocz¹tku gry
+		/// Czas poruszania klawiatury na początku gry
 		/// </summary>
 		public const float MOVE_KEYBOARD_TIME = 2.8f;
 
 		/// <summary>
-		/// Wartoœæ procentowa uznania poprawnoœci utworu
+		/// Wartość procentowa uznania poprawności utworu
 		/// </summary>
 		public const float CORRECTNESS_PERFECT_SONG = 80.0f;
 
 		/// <summary>
-		/// G³oœnoœæ przycisków
+		/// Głośność przycisków
 		/// </summary>
 		public const float BUTTONS_VOLUME = 0.15f;
 
@@ -71,7 +71,7 @@ public class Constants {
 	}
 
 	/// <summary>
-	/// Wszystkie nazwy poziomów jako sta³e wyra¿enia
+	/// Wszystkie nazwy poziomów jako stałe wyrażenia
 	/// </summary>
 	public class Levels 
 	{

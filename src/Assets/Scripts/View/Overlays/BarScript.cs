@@ -6,12 +6,12 @@ public class BarScript : MonoBehaviour
 {
 
 	/// <summary>
-	/// Ustawia maksymaln¹ wartoœæ rosn¹cego paska (np. procentowe postêpy w trenowaniu klawiszy).
+	/// Ustawia maksymalną wartość rosnącego paska (np. procentowe postępy w trenowaniu klawiszy).
 	/// </summary>
 	protected float maxValue = 100;
 
 	/// <summary>
-	/// Ustawia odstêp czasu pomiêdzy kolejnymi aktualizacjami paska.
+	/// Ustawia odstęp czasu pomiędzy kolejnymi aktualizacjami paska.
 	/// </summary>
 	/// <value>Czas w sekundach.</value>
 	protected float updateTime = 0.1f;
@@ -79,7 +79,7 @@ public class BarScript : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Sets the maksymalna wartoœæ paska.
+	/// Sets the maksymalna wartość paska.
 	/// </summary>
 	/// <value>The new value.</value>
 	public float MaxValue 
@@ -110,7 +110,7 @@ public class BarScript : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Sets the aktualna wartoœæ do wyœwietlenia na pasku.
+	/// Sets the aktualna wartość do wyświetlenia na pasku.
 	/// </summary>
 	/// <value>The new value.</value>
 	/// 
