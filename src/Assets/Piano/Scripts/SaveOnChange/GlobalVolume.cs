@@ -56,7 +56,7 @@ namespace Piano.Settings
             }
             else
             {
-                GameManager.Instance.Audio.GetAudioSource(AudioSourceNames.ButtonsAudioSource).volume = value * 0.15f;
+                GameManager.Instance.Audio.GetAudioSource(AudioSourceNames.ButtonsAudioSource).volume = value * Constants.Others.BUTTONS_VOLUME;
             }
         }
 

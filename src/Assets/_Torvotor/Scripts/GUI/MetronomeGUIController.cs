@@ -549,7 +549,7 @@ public class MetronomeGUIController : MonoBehaviour
 	public void MetronomeOnSettingsShow()
 	{
 		metronome.backgroundCollider.SetActive(true);
-		metronome.metronomeGUI.localScale = new Vector3(0.01f, 0.01f, -1);
+		metronome.metronomeGUI.localScale = new Vector3(Metronome.MIN_SCALE, Metronome.MIN_SCALE, -1);
 		metronome.backgroundSpriteRenderer.color = new Color(0.0f, 0.0f, 0.0f, 0);
 		StartCoroutine(BackgroundShow());
 		StartCoroutine(MetShowCoroutine());
@@ -1051,14 +1051,12 @@ public class MetronomeGUIController : MonoBehaviour
 	{
 		if(whichClick)
 		{
-			clickTwo = new double();
 			clickTwo = AudioSettings.dspTime;
 			delay = clickTwo - clickOne;
 			whichClick = false;
 		}
 		else
 		{
-			clickOne = new double();
 			clickOne = AudioSettings.dspTime;
 			delay = clickOne - clickTwo;
 			whichClick = true;
@@ -1112,7 +1110,7 @@ public class MetronomeGUIController : MonoBehaviour
         StartCoroutine(objectSmoothDampCorountine);
 
 		metronome.backgroundCollider.SetActive(true);
-		metronome.metronomeGUI.localScale = new Vector3(0.01f, 0.01f, 1);
+		metronome.metronomeGUI.localScale = new Vector3(Metronome.MIN_SCALE, Metronome.MIN_SCALE, 1);
 		metronome.backgroundCollider.transform.localPosition = new Vector3(0, 0, 10);
 		metronome.backgroundSpriteRenderer.color = new Color(0.0f, 0.0f, 0.0f, 0);
 		StartCoroutine(BackgroundShow());
@@ -1160,7 +1158,7 @@ public class MetronomeGUIController : MonoBehaviour
 		{
 			StopCoroutine(MetShowCoroutine());
 
-			metronome.metronomeGUI.localScale = new Vector3(0.01f, 0.01f, -5);
+			metronome.metronomeGUI.localScale = new Vector3(Metronome.MIN_SCALE, Metronome.MIN_SCALE, -5);
 
 			if(settings)
 			{
