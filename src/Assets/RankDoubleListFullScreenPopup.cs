@@ -80,7 +80,7 @@ public class RankDoubleListFullScreenPopup : DoubleListFullScreenPopup
     {
         foreach (GPUser user in firstListOfUsers)
         {
-            RankRowController go = (RankRowController)Instantiate(Resources.Load<RankRowController>(RANK_ROW_PATH));
+            RankRowController go = Instantiate(Resources.Load<RankRowController>(RANK_ROW_PATH));
             go.User = user;
             FirstList.AddElementToList(go.transform);
             go.transform.localScale = scale;
@@ -96,7 +96,7 @@ public class RankDoubleListFullScreenPopup : DoubleListFullScreenPopup
     {
         foreach (GPUser user in secondListOfUsers)
         {
-            RankRowController go = (RankRowController)Instantiate(Resources.Load<RankRowController>(RANK_ROW_PATH));
+            RankRowController go = Instantiate(Resources.Load<RankRowController>(RANK_ROW_PATH));
             go.User = user;
             SecondList.AddElementToList(go.transform);
             go.transform.localScale = scale;

@@ -41,7 +41,7 @@ public class RankListFullScreenPopup : ListFullScreenPopup
                     rank = new MyRankRowController.RankHelper(Icons[i], ranks[i + 1], ranks[i + 1], false);
                 }
 
-                MyRankRowController rankRow = (MyRankRowController)Instantiate(Resources.Load<MyRankRowController>(PREFAB_PATH));
+                MyRankRowController rankRow = Instantiate(Resources.Load<MyRankRowController>(PREFAB_PATH));
                 List.AddElementToList(rankRow.transform);
                 rankRow.Rank = rank;
             }
@@ -77,7 +77,7 @@ public class RankListFullScreenPopup : ListFullScreenPopup
 
                 }
 
-                MyRankRowController rankRow = (MyRankRowController)Instantiate(Resources.Load<MyRankRowController>(PREFAB_PATH));
+                MyRankRowController rankRow = Instantiate(Resources.Load<MyRankRowController>(PREFAB_PATH));
                 List.AddElementToList(rankRow.transform);
                 rankRow.Rank = rank;
             }

@@ -195,7 +195,7 @@ public class SongListFullScreenPopup : ListFullScreenPopup
         foreach (var result in Results)
         {
 
-            MySongtRowController go = (MySongtRowController)Instantiate(Resources.Load<MySongtRowController>(RESULT_ROW_PATH));
+            MySongtRowController go = Instantiate(Resources.Load<MySongtRowController>(RESULT_ROW_PATH));
             go.SongResult = result;
             List.AddElementToList(go.transform);
             go.transform.localScale = scale;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Torvotor.GUI;
 using Piano.Settings;
-using System.Collections.Generic;
 
 using TouchScript.Gestures;
 
@@ -207,6 +206,4 @@ public class ComboBox : MonoBehaviour
         }
         ToggleCombobox();
     }
-
-    private static Dictionary<string, int> hs;
 }

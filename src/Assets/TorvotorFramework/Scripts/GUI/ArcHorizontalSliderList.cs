@@ -138,8 +138,7 @@ namespace Torvotor.GUI
 		{	
 			buildList = false;
 			obj.SetParent(transform.GetChild(0));
-			GameObject newObject = obj.gameObject;
-			newObject.transform.localPosition = new Vector3 (counter, 0, -1);
+			obj.localPosition = new Vector3 (counter, 0, -1);
 			
 			RefreshListParameters ();
 			counter -= RowsDifference;
