@@ -62,7 +62,7 @@ public class MoreAppsGUI : MonoBehaviour
 	/// <summary>
 	/// Generate default list when the installer reports an error
 	/// </summary>
-	private void CampaignerError(Errors obj)
+	private void InstallerError(Errors obj)
 	{
 		switch (obj) {
 			case Errors.TIME_OUT:
@@ -77,7 +77,7 @@ public class MoreAppsGUI : MonoBehaviour
 		}
 	}
 
-	private void CampaignerReady()
+	private void InstallerReady()
 	{
 		initAppInfo();
 	}
@@ -115,8 +115,8 @@ public class MoreAppsGUI : MonoBehaviour
 			if (appInstaller.IsReady) {
 				initAppInfo();
 			} else {
-				appInstaller.OnInstallerReady = CampaignerReady;
-				appInstaller.OnError = CampaignerError;
+				appInstaller.OnInstallerReady = InstallerReady;
+				appInstaller.OnError = InstallerError;
 			}
 		}
 		StartCoroutine(checkListItems());

@@ -14,7 +14,7 @@ namespace Torvotor.Api
 	}
 
 	/// <summary>
-	/// One app of the maker as the back-end describes it: &lt;app package="..."&gt;&lt;name/&gt;&lt;icon/&gt;&lt;store url="..."/&gt;&lt;/app&gt;
+	/// One Torvotor app as the back-end describes it: &lt;app package="..."&gt;&lt;name/&gt;&lt;icon/&gt;&lt;store url="..."/&gt;&lt;/app&gt;
 	/// </summary>
 	public class AppInfo
 	{

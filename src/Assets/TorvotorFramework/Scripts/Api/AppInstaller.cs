@@ -12,7 +12,7 @@ namespace Torvotor.Api.Installer
 	}
 
 	/// <summary>
-	/// The maker's other apps (to install), by package name.
+	/// Torvotor's other apps (to install), by package name.
 	/// </summary>
 	public class AppInstaller : ApiModule
 	{

@@ -12,7 +12,7 @@ namespace Torvotor.Api.Campaign
 	}
 
 	/// <summary>
-	/// The maker's current campaign: the apps promoted by full screen adverts.
+	/// Torvotor's current campaign: the apps promoted by full screen adverts.
 	/// </summary>
 	public class Campaigner : ApiModule
 	{

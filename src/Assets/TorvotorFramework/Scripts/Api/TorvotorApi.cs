@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Torvotor.Api
 {
 	/// <summary>
-	/// The client of the maker's back-end: its campaign (cross promotion) and its list of apps. Kept across scenes.
+	/// The client of Torvotor's back-end: its campaign (cross promotion) and its list of apps. Kept across scenes.
 	/// </summary>
 	public class TorvotorApi : MonoBehaviour
 	{
