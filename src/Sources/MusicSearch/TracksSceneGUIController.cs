@@ -218,18 +218,18 @@ public class TracksSceneGUIController : MonoBehaviour
         int proEasy = 0, proNormal = 0, proHard = 0;
         foreach (SongHelper_v2 song in songManager.SortedSongs)
         {
-            listElement = (SongRowTracks)Instantiate(Resources.Load<SongRowTracks>("Prefabs/TracksScene/SongRowTracks"));
-            listElement2 = (SongRowTracks)Instantiate(Resources.Load<SongRowTracks>("Prefabs/TracksScene/SongRowTracks"));
+            listElement = Instantiate(Resources.Load<SongRowTracks>("Prefabs/TracksScene/SongRowTracks"));
+            listElement2 = Instantiate(Resources.Load<SongRowTracks>("Prefabs/TracksScene/SongRowTracks"));
 
             listElement.transform.localScale = new Vector3(mySize / 50f / 16f, mySize / 50f / 16f, 1);
             listElement2.transform.localScale = new Vector3(mySize / 50f / 16f, mySize / 50f / 16f, 1);
             listElement.ChangeRelativePosition(mySize / 16);
             listElement2.ChangeRelativePosition(mySize / 16);
 
-            listElement.Song = new Song((SongHelper_v2)song);
-            listElement2.Song = new Song((SongHelper_v2)song);
+            listElement.Song = new Song(song);
+            listElement2.Song = new Song(song);
 
-            if (((SongHelper_v2)song).DifficultyLevel == Difficulty.SongsDifficultyLevel.Easy)
+            if (song.DifficultyLevel == Difficulty.SongsDifficultyLevel.Easy)
             {
                 listElement.SetSongLevel(1); //easy
                 listElement2.SetSongLevel(1);//easy
@@ -238,7 +238,7 @@ public class TracksSceneGUIController : MonoBehaviour
                 this.easyList.AddElementToList(listElement.transform);
                 proEasy++;
             }
-            else if (((SongHelper_v2)song).DifficultyLevel == Difficulty.SongsDifficultyLevel.Normal)
+            else if (song.DifficultyLevel == Difficulty.SongsDifficultyLevel.Normal)
             {
                 listElement.SetSongLevel(2);//normal
                 listElement2.SetSongLevel(2);//normal
@@ -247,7 +247,7 @@ public class TracksSceneGUIController : MonoBehaviour
                 this.normalList.AddElementToList(listElement.transform);
                 proNormal++;
             }
-            else if (((SongHelper_v2)song).DifficultyLevel == Difficulty.SongsDifficultyLevel.Hard)
+            else if (song.DifficultyLevel == Difficulty.SongsDifficultyLevel.Hard)
             {
                 listElement.SetSongLevel(3);//hard
                 listElement2.SetSongLevel(3);//hard

@@ -258,7 +258,7 @@ namespace Torvotor.Games
             }
 
             string json = Json.Serialize(_achievements);
-            AndroidGameCenter.SaveAchievements(json.ToString(),true);
+            AndroidGameCenter.SaveAchievements(json,true);
 
 
         }

@@ -24,7 +24,7 @@ namespace Torvotor.Games {
         /// <returns>Icon path</returns>
         private static string saveIcon (Sprite icon) {
             string iconPath = Application.persistentDataPath +"/"+ icon.name + ".png";
-            File.WriteAllBytes((string)iconPath, icon.texture.EncodeToPNG());
+            File.WriteAllBytes(iconPath, icon.texture.EncodeToPNG());
 
             return iconPath;
         }

@@ -197,8 +197,6 @@ public class ScoresController : MonoBehaviour {
 	
 	IEnumerator special(float time) {
 		float elapsedTime = 0;
-		
-		Vector2 startScale = (Vector2)gameObject.transform.localScale;
 
 		myScore.color = Color.yellow;
 
