@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RewardedVideo;
+using UnityEngine.Advertisements;
 using Torvotor.Api.Installer;
 using Torvotor.GUI;
 using UnityEngine;
@@ -60,7 +60,7 @@ public class RewardAds : MonoBehaviour
 			showInfo("No video available now. Try again later.");
 			return;
 		}
-		Advertisement.Show(Constants.Ads.REWARDED_ADS_ID, result =>
+		Advertisement.Show(Constants.Ads.REWARDED_ADS_ID, new ShowOptions { resultCallback = result =>
 		{
 			if (result == ShowResult.Finished)
 			{
@@ -68,7 +68,7 @@ public class RewardAds : MonoBehaviour
 				GameManager.Instance.GameState.Save();
 				showInfo("You got " + Constants.Others.ADS_REWARD + " notes!");
 			}
-		});
+		} });
 	}
 
 	private void DailyReward_RealaseEvent(object sender, EventArgs e)

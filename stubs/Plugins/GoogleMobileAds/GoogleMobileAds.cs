@@ -14,7 +14,15 @@ namespace GoogleMobileAds.Api
 		public override string ToString() { return name; }
 	}
 
-	public class AdRequest { }
+	public class AdRequest
+	{
+		AdRequest() { }
+
+		public class Builder
+		{
+			public AdRequest Build() { return new AdRequest(); }
+		}
+	}
 
 	public class BannerView
 	{

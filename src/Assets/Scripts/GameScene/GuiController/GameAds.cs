@@ -1,4 +1,4 @@
-using RewardedVideo;
+using UnityEngine.Advertisements;
 using UnityEngine;
 
 /// <summary>
@@ -36,7 +36,7 @@ public class GameAds : MonoBehaviour
 
 	public void Show(string placement, bool rewarded)
 	{
-		Advertisement.Show(placement, result =>
+		Advertisement.Show(placement, new ShowOptions { resultCallback = result =>
 		{
 			if (rewarded && result == ShowResult.Finished)
 			{
@@ -44,6 +44,6 @@ public class GameAds : MonoBehaviour
 				EndPopup.hideExtraButton();
 				EndPopup.multiplyScore(multiplier);
 			}
-		});
+		} });
 	}
 }

@@ -73,7 +73,7 @@ namespace Torvotor.Utils {
 			bannerAdLoaded = false;
 			bannerView = new BannerView(BANNER_UNIT_ID, size, position);
 			bannerView.OnAdLoaded += bannerView_OnAdLoaded;
-			bannerView.LoadAd(new AdRequest());
+			bannerView.LoadAd(new AdRequest.Builder().Build());
 		}
 
 		public void ShowBanner() {
@@ -104,7 +104,7 @@ namespace Torvotor.Utils {
 			isFullScreenLoading = true;
 			interstitial = new InterstitialAd(FULL_SCREEN_UNIT_ID);
 			interstitial.OnAdClosed += interstitial_OnAdClosed;
-			interstitial.LoadAd(new AdRequest());
+			interstitial.LoadAd(new AdRequest.Builder().Build());
 			isFullScreenLoading = false;
 		}
 
