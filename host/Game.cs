@@ -58,7 +58,7 @@ namespace Host
 
         public void Frames(float seconds)
         {
-            int n = Math.Max(1, (int)Math.Round(seconds / UnityEngine.Time.Step));
+            int n = Math.Max(1, (int)Math.Round(seconds / Time.Step));
             for (int i = 0; i < n && !Quit; i++) Engine.Step();
         }
 
@@ -87,7 +87,7 @@ namespace Host
                 case "tap":
                     {
                         GameObject target = Engine.FindPath(rest, false);
-                        if (Touch(rest, TouchInput.Press, "press")) Frames(UnityEngine.Time.Step);
+                        if (Touch(rest, TouchInput.Press, "press")) Frames(Time.Step);
                         if (target != null && target.activeInHierarchy) Touch(rest, TouchInput.Release, "release");
                     }
                     Frames(SettleSeconds);
@@ -217,11 +217,11 @@ namespace Host
             Vector3 at = go.transform.position;
             for (int i = 0; i < steps; i++)
             {
-                Frames(UnityEngine.Time.Step);
+                Frames(Time.Step);
                 at += delta / steps;
                 TouchInput.PanMove(go, at, delta / steps);
             }
-            Frames(UnityEngine.Time.Step);
+            Frames(Time.Step);
             TouchInput.PanEnd(go);
             TouchInput.Release(go);
             Frames(SettleSeconds);

@@ -53,7 +53,7 @@ namespace Host
             Engine.SceneObject("UI/Scores/MyScore").SetActive(false);
             Engine.SceneObject("UI/Scores/OpponentScore").SetActive(false);
             Put<SongNameGS>("UI/SongName");
-            Put<Text>("UI/SongName/SongName/Canvas/SongName").gameObject.transform.parent.parent.gameObject.SetActive(false);
+            Put<Text>("UI/SongName/SongName/Canvas/SongName").transform.parent.parent.gameObject.SetActive(false);
             Put<ComboController>("UI/Combo");
             foreach (string c in new[] { "ComboX2", "ComboX3", "ComboX5", "White_Lines" })
                 Put<ParticleSystem>("UI/Combo/ParticleSystem/" + c).gameObject.SetActive(false);

@@ -48,7 +48,7 @@ namespace Host
             // Popups, scaled down together when a banner shows.
             Put<PopupScaler>("Popups");
             Put<NewAppPopup>("Popups/NewAppPopup");
-            Put<VerticalSliderList>("Popups/NewAppPopup/FullScreenPopup/List").gameObject.transform.parent.gameObject.SetActive(false);
+            Put<VerticalSliderList>("Popups/NewAppPopup/FullScreenPopup/List").transform.parent.gameObject.SetActive(false);
             Put<GUIButton>("Popups/NewAppPopup/BackCollider").gameObject.SetActive(false);
             Put<InfoPopup>("Popups/InfoPopup");
             Put<Text>("Popups/InfoPopup/InfoPopup/Canvas/Info");

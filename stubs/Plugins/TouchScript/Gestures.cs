@@ -1,6 +1,7 @@
 // Stand-in for TouchScript (a third-party touch library): press, release and pan gestures raising their events
 // from the host's input, only on active objects whose gesture and BoxCollider2D are enabled, as on a phone.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace TouchScript.Hit
@@ -42,7 +43,7 @@ namespace TouchScript.Gestures
             get
             {
                 if (!isActiveAndEnabled) return false;
-                BoxCollider2D box = gameObject.GetComponents<BoxCollider2D>().Length > 0 ? gameObject.GetComponents<BoxCollider2D>()[0] : null;
+                BoxCollider2D box = gameObject.GetComponents<BoxCollider2D>().FirstOrDefault();
                 return box == null || box.enabled;
             }
         }

@@ -36,8 +36,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        internal static GameObject Create(string name, bool asset, bool lenient) { return new GameObject(name, asset, lenient); }
-
         public Transform transform { get { return ownTransform; } }
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
@@ -102,9 +100,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            foreach (object attr in type.GetCustomAttributes(typeof(RequireComponent), true))
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                RequireComponent req = (RequireComponent)attr;
                 foreach (Type needed in new[] { req.m_Type0, req.m_Type1 })
                 {
                     if (needed != null && GetComponent(needed) == null && !needed.IsAbstract) AddComponent(needed);

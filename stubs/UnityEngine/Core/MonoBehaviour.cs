@@ -44,13 +44,12 @@ namespace UnityEngine
         // Whether what it waits for is over: in the frame's update phase, or at the end of the frame.
         internal bool Ready(bool endOfFrame)
         {
-            object w = waitingFor;
-            if (w is WaitForEndOfFrame) return endOfFrame;
+            if (waitingFor is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (w is WaitForSeconds) return Time.time >= resumeAt - 1e-5f;
-            if (w is AsyncOperation op) return op.isDone;
-            if (w is Coroutine c) return c.done;
-            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
+            if (waitingFor is WaitForSeconds) return Time.time >= resumeAt - 1e-5f;
+            if (waitingFor is AsyncOperation op) return op.isDone;
+            if (waitingFor is Coroutine c) return c.done;
+            if (waitingFor is CustomYieldInstruction cy) return !cy.keepWaiting;
             return Time.frameCount > yieldedFrame;
         }
 

@@ -80,7 +80,7 @@ namespace UnityEngine
 
         internal object target;
 
-        internal AndroidJavaObject(object target, bool wrap) { this.target = target; }
+        internal AndroidJavaObject(object target) { this.target = target; }
 
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -116,7 +116,7 @@ namespace UnityEngine
 
         static T Convert<T>(object value)
         {
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)(value == null ? null : value as AndroidJavaObject ?? new AndroidJavaObject(value, true));
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)(value == null ? null : value as AndroidJavaObject ?? new AndroidJavaObject(value));
             if (value == null) return default(T);
             return (T)value;
         }
@@ -132,7 +132,7 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(StaticTarget(className), true) { }
+        public AndroidJavaClass(string className) : base(StaticTarget(className)) { }
     }
 
     /// <summary>The Java side's way to a GameObject (com.unity3d.player.UnityPlayer.UnitySendMessage): queued, delivered at the next frame.</summary>

@@ -192,7 +192,7 @@ namespace UnityEngine
             if (t == typeof(Material)) return new Material { name = name };
             if (t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
             {
-                GameObject go = GameObject.Create(name, asset, true);
+                GameObject go = new GameObject(name, asset, true);
                 if (t == typeof(GameObject)) return go;
                 if (t == typeof(Transform)) return go.transform;
                 return go.GetComponent(t);

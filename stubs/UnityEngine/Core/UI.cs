@@ -1,4 +1,4 @@
-// Engine stand-in: Unity's UI controls (UnityEngine.UI, UnityEngine.Events), plain: they hold their values and raise their events.
+// Engine stand-in: Unity's UI controls (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems), plain: they hold their values and raise their events.
 using System;
 using System.Collections.Generic;
 
@@ -37,11 +37,15 @@ namespace UnityEngine
     }
 }
 
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+}
+
 namespace UnityEngine.UI
 {
     using UnityEngine.Events;
-
-    public class UIBehaviour : MonoBehaviour { }
+    using UnityEngine.EventSystems;
 
     public class Graphic : UIBehaviour
     {
